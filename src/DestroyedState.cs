@@ -1,7 +1,6 @@
 using System.Collections;
 using UnityEngine;
 using DG.Tweening;
-using Prime31;
 
 /// <summary>
 /// Runs destruction for every unit type: enemies crash, the player loses, buildings burn or turn to

@@ -28,7 +28,8 @@ public enum ShopItemType
     Bomb,
     Cannon,
     Tank,
-    TopGun
+    TopGun,
+    addPhysic
 }
 
 
@@ -117,7 +118,7 @@ public enum StageMsg
 }
 
 /// <summary>
-/// Shares names with RunningMode but not values: Component is 4 here and 8 there.
+/// Shares names with RunningMode but not values: Component is 4 here and 3 there.
 /// </summary>
 public enum UnitType
 {
@@ -127,20 +128,6 @@ public enum UnitType
     UnitType_BK,                                        // 本刊，不需要的物体（比如：漂亮的云）
     UnitType_Component,                                 // 建筑的组件，用来判断建筑什么时候被破坏。
 };
-
-public enum RunningMode
-{
-    Player,                                         // 玩家操作小飞机
-    Enemy,                                          // 敌人，行走飞机或者坦克
-    Building,                                       // 静态建筑
-    BK,                                             // 背景物体
-    Kamikaze,
-    ZeroShi,
-    Back,
-    FightPlane,
-    Component                                       // 建筑组件
-};
-
 
 public enum FireMode
 {

@@ -503,7 +503,7 @@ public class StartUpController : MonoBehaviour
         // The panel is created on the first press and reused on later presses.
         if (setting == null)
             setting = Instantiate(SetPanelPerfabs, HUDCanvas.transform).GetComponentInChildren<SettingPanel>();
-        setting.SetActive();
+        setting.SetActive(true);
     }
 
 }

@@ -11,6 +11,8 @@ using UnityEngine.SceneManagement;
 [RequireComponent(typeof(RecordManager))]
 [RequireComponent(typeof(SceneLoader))]
 [RequireComponent(typeof(ConfigLoader))]
+[RequireComponent(typeof(Tongji))]
+[RequireComponent(typeof(TapsdkManager))]
 public class GameManager : MonoBehaviour
 {
     public Action ConfigLoaded;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using Prime31;
 
 /// <summary>
 /// Hit region of a multi-part target; a player bomb entering it reports this sub-collider to the

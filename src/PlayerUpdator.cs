@@ -352,7 +352,7 @@ public class PlayerUpdator :MapElement,IStageUpdator
         {
             if (state._StateType == _type)
             {
-                if (!isAskedRevive && ThisUnit.Type == Plane.PlaneType.Player && _type == State.StateType.Destroyed)
+                if (!isAskedRevive && ThisUnit.Type == UnitType.UnitType_Player && _type == State.StateType.Destroyed)
                 {
                     StageManager.GetInstance().ReviveGame();
                     isAskedRevive = !isAskedRevive;

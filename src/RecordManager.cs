@@ -81,6 +81,7 @@ public class RecordManager : MonoBehaviour, IGameInterface
         {
             //新建一份默认存档
             _playerRecord = new PlayerRecord();
+            CheckRecord(ref _playerRecord);
             SaveRecord();
         }
 

@@ -430,7 +430,7 @@ public class UiUpdator : MonoBehaviour, IStageUpdator
                 }
                 else
                 {
-                    GameManager.Scene.LoadMainScene();
+                    GameManager.Scene.LoadMainScene(false);
                 }
             });
         }

@@ -1,0 +1,8 @@
+using UnityEngine.UI;
+
+/// <summary>
+/// 公告面板的文本
+/// </summary>
+public class TextFit : Text
+{
+}
