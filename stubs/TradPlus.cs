@@ -13,10 +13,14 @@ public static class TradPlusAndroid
         loaded = true;
     }
 
+    /// <summary>Stand-in only: how many ad requests the game made.</summary>
+    public static int RequestCount { get; private set; }
+
     /// <summary>Stand-in only: no ad is loaded, for a new start in the same process.</summary>
     public static void Reset()
     {
         loaded = false;
+        RequestCount = 0;
     }
 
     public static void InitializeSdk(string adUnitId)
@@ -30,6 +34,7 @@ public static class TradPlusAndroid
     /// <summary>Answers on a later frame through OnRewardedVideoAllLoadedEvent: no fill unless a test loaded an ad.</summary>
     public static void RequestRewardedVideo(string adUnitId, bool autoLoad)
     {
+        RequestCount++;
         Engine.NextFrame.Add(() =>
         {
             if (loaded)

@@ -20,6 +20,17 @@ namespace UnityEngine
         internal static readonly List<Action<float>> Updaters = new List<Action<float>>();
         internal static string PendingScene;
 
+        /// <summary>
+        /// The project's Script Execution Order setting (stand-in only): on an object's activation,
+        /// behaviours with a lower number wake first. Scripts not named keep their component order.
+        /// </summary>
+        public static readonly Dictionary<Type, int> ExecutionOrder = new Dictionary<Type, int>();
+
+        internal static int OrderOf(Component c)
+        {
+            return ExecutionOrder.TryGetValue(c.GetType(), out int order) ? order : 0;
+        }
+
         /// <summary>Exceptions that scripts threw in the frame loop: logged and passed over, as in Unity.</summary>
         public static readonly List<Exception> Errors = new List<Exception>();
 
@@ -283,20 +294,6 @@ namespace UnityEngine
         {
             return (T)Cloner.Clone(original, parent, position, rotation);
         }
-
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            foreach (var go in Engine.Objects)
-            {
-                if (go.activeInHierarchy)
-                {
-                    var c = go.GetComponent(typeof(T));
-                    if (c != null)
-                        return (T)(Object)c;
-                }
-            }
-            return null;
-        }
     }
 
     public sealed class GameObject : Object
@@ -373,6 +370,8 @@ namespace UnityEngine
 
         public Component AddComponent(Type type)
         {
+            if (type == typeof(RectTransform))
+                return ToRectTransform();
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
             {
                 foreach (var t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
@@ -387,6 +386,33 @@ namespace UnityEngine
             if (activeInHierarchy)
                 Lifecycle.Wake(c);
             return c;
+        }
+
+        /// <summary>A UI object's Transform is a RectTransform, as when made with typeof(RectTransform).</summary>
+        private RectTransform ToRectTransform()
+        {
+            if (transform is RectTransform existing)
+                return existing;
+            var old = transform;
+            var rect = new RectTransform();
+            rect.Attach(this);
+            rect.localPosition = old.localPosition;
+            rect.localRotation = old.localRotation;
+            rect.localScale = old.localScale;
+            var parent = old.parent;
+            int index = parent == null ? -1 : parent.children.IndexOf(old);
+            foreach (var child in old.children.ToList())
+                child.SetParentRaw(rect);
+            old.SetParentRaw(null);
+            if (parent != null)
+            {
+                rect.SetParentRaw(parent);
+                parent.children.Remove(rect);
+                parent.children.Insert(index, rect);
+            }
+            components[0] = rect;
+            transform = rect;
+            return rect;
         }
 
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
@@ -671,7 +697,7 @@ namespace UnityEngine
 
         internal static void Activate(GameObject go)
         {
-            foreach (var c in go.components.ToList())
+            foreach (var c in go.components.OrderBy(Engine.OrderOf).ToList())
             {
                 if (!go.activeInHierarchy)
                     return;
