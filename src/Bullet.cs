@@ -82,7 +82,7 @@ public class Bullet : MonoBehaviour
                 if (collision.TryGetComponent<MapElement>(out result))
                 {
                     //如果是加油机
-                    if (result.ThisUnit.Type == UnitType.UnitType_BK)
+                    if (result.ThisUnit.Type == UnitType.UnitType_Player)
                     {
                         GameManager.Sound.PlaySound(SoundID.Sd_BulletHit);
                         result.TurnRed();

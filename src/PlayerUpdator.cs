@@ -404,6 +404,8 @@ public class PlayerUpdator :MapElement,IStageUpdator
         {
             ResetPlayerInfo();
 
+            playerLive = true;
+
             ThisUnit.reviveTime = System.DateTime.Now.Ticks / 10000;
 
             StageManager.GetInstance().SendMsgToStage(StageMsg.MSG_FRESHBOOMNUM, ThisUnit.BombNum);

@@ -415,9 +415,10 @@ public class UiUpdator : MonoBehaviour, IStageUpdator
             switchImage.DOFade(1, 0.8f).SetEase(Ease.OutCubic).OnComplete(() =>
             {
 
-                // Only PlaneCrash is recorded as a failed result. Every other ending, including
-                // NULL, is recorded as a success.
-                GameManager.TongJi.SetResultToRecord(_nextAVGID == AVGID.PlaneCrash ? false : true);
+                // Only PlaneCrash is recorded as a failed result. Leaving with no ending (NULL)
+                // records nothing.
+                if (_nextAVGID != AVGID.NULL)
+                    GameManager.TongJi.SetResultToRecord(_nextAVGID == AVGID.PlaneCrash ? false : true);
 
 
                 // If an ending id is set, the AVG scene is loaded with the given next scene.

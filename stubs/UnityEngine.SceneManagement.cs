@@ -23,6 +23,12 @@ namespace UnityEngine.SceneManagement
 
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
 
+        /// <summary>
+        /// Stand-in only: what a test puts in a scene by name, made when that scene loads, before
+        /// sceneLoaded is raised, as Unity wakes a scene's objects first. Scenes are not written.
+        /// </summary>
+        public static readonly System.Collections.Generic.Dictionary<string, Action> Contents = new System.Collections.Generic.Dictionary<string, Action>();
+
         public static Scene GetActiveScene() { return active; }
 
         /// <summary>Completes on the frame loop: at the end of the frame that it is called in.</summary>
@@ -48,6 +54,8 @@ namespace UnityEngine.SceneManagement
         internal static void Activate(string name)
         {
             active = new Scene { name = name };
+            if (Contents.TryGetValue(name, out var build))
+                build();
             sceneLoaded?.Invoke(active, LoadSceneMode.Single);
         }
 
@@ -55,6 +63,7 @@ namespace UnityEngine.SceneManagement
         {
             active = new Scene { name = "StartUp" };
             sceneLoaded = null;
+            Contents.Clear();
         }
     }
 }

@@ -17,7 +17,8 @@ public static class Game
         return dir;
     }
 
-    public static GameManager Boot(string dataDir = null)
+    /// <summary>Boots on a fresh engine; scene makes what the start scene holds beside the GameManager.</summary>
+    public static GameManager Boot(string dataDir = null, Action scene = null)
     {
         Engine.Reset();
         TradPlusManager.Reset();
@@ -27,6 +28,7 @@ public static class Game
         bool ready = false;
         Action onReady = () => ready = true;
         GameManager.GameInitReadyAction += onReady;
+        scene?.Invoke();
         var manager = new GameObject("GameManager").AddComponent<GameManager>();
         bool booted = Engine.StepUntil(() => ready);
         GameManager.GameInitReadyAction -= onReady;
@@ -41,6 +43,15 @@ public static class Game
         for (int i = 0; i < Math.Round(seconds * 60); i++)
             Engine.Step(1 / 60f);
         NoErrors();
+    }
+
+    /// <summary>Steps frames until the condition holds, for at most the given game time.</summary>
+    public static bool RunUntil(Func<bool> condition, float seconds)
+    {
+        for (int i = 0; i < Math.Round(seconds * 60) && !condition(); i++)
+            Engine.Step(1 / 60f);
+        NoErrors();
+        return condition();
     }
 
     public static void NoErrors()
