@@ -139,17 +139,6 @@ namespace DG.Tweening
 
         protected abstract void Apply(float t);
 
-        public void Kill(bool complete = false)
-        {
-            if (complete && !completed && !killed)
-                Goto(FullDuration);
-            killed = true;
-        }
-
-        public bool IsActive()
-        {
-            return !killed && !completed;
-        }
     }
 
     public class Tweener : Tween
@@ -225,13 +214,6 @@ namespace DG.Tweening
             return this;
         }
 
-        public Sequence InsertCallback(float atPosition, TweenCallback callback)
-        {
-            callbacks.Add((atPosition, callback));
-            duration = Math.Max(duration, atPosition);
-            return this;
-        }
-
         protected override void Apply(float t)
         {
             float now = t * duration;
@@ -267,9 +249,14 @@ namespace DG.Tweening
 
         internal static void Add(Tween t)
         {
-            if (active.Count == 0 && !Engine.Updaters.Contains(Update))
+            if (!Engine.Updaters.Contains(Update))
                 Engine.Updaters.Add(Update);
             active.Add(t);
+        }
+
+        internal static void Clear()
+        {
+            active.Clear();
         }
 
         private static void Update(float dt)
@@ -331,26 +318,20 @@ namespace DG.Tweening
             return To(target, duration, () => target.localPosition, v => target.localPosition = v, endValue);
         }
 
-        public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration, bool snapping = false)
+        private static Tweener To(object target, float duration, Func<float> getter, Action<float> setter, float end)
         {
             float start = 0;
-            return new Tweener(target, duration, () => start = target.localPosition.x, t =>
-            {
-                Vector3 p = target.localPosition;
-                p.x = start + (endValue - start) * t;
-                target.localPosition = p;
-            });
+            return new Tweener(target, duration, () => start = getter(), t => setter(start + (end - start) * t));
+        }
+
+        public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration, bool snapping = false)
+        {
+            return To(target, duration, () => target.localPosition.x, x => target.localPosition = new Vector3(x, target.localPosition.y, target.localPosition.z), endValue);
         }
 
         public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false)
         {
-            float start = 0;
-            return new Tweener(target, duration, () => start = target.localPosition.y, t =>
-            {
-                Vector3 p = target.localPosition;
-                p.y = start + (endValue - start) * t;
-                target.localPosition = p;
-            });
+            return To(target, duration, () => target.localPosition.y, y => target.localPosition = new Vector3(target.localPosition.x, y, target.localPosition.z), endValue);
         }
 
         /// <summary>Adds its offset to whatever else moves the target.</summary>
@@ -368,11 +349,6 @@ namespace DG.Tweening
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
         {
             return To(target, duration, () => target.localScale, v => target.localScale = v, endValue);
-        }
-
-        public static Tweener DOScale(this Transform target, float endValue, float duration)
-        {
-            return target.DOScale(new Vector3(endValue, endValue, endValue), duration);
         }
 
         public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
@@ -403,30 +379,12 @@ namespace DG.Tweening
 
         public static Tweener DOFade(this Graphic target, float endValue, float duration)
         {
-            float start = 0;
-            return new Tweener(target, duration, () => start = target.color.a, t =>
-            {
-                Color c = target.color;
-                c.a = start + (endValue - start) * t;
-                target.color = c;
-            });
+            return To(target, duration, () => target.color.a, a => target.color = new Color(target.color.r, target.color.g, target.color.b, a), endValue);
         }
 
         public static Tweener DOFade(this SpriteRenderer target, float endValue, float duration)
         {
-            float start = 0;
-            return new Tweener(target, duration, () => start = target.color.a, t =>
-            {
-                Color c = target.color;
-                c.a = start + (endValue - start) * t;
-                target.color = c;
-            });
-        }
-
-        public static Tweener DOColor(this Graphic target, Color endValue, float duration)
-        {
-            Color start = Color.white;
-            return new Tweener(target, duration, () => start = target.color, t => target.color = Color.Lerp(start, endValue, t));
+            return To(target, duration, () => target.color.a, a => target.color = new Color(target.color.r, target.color.g, target.color.b, a), endValue);
         }
 
         public static Tweener DOColor(this SpriteRenderer target, Color endValue, float duration)

@@ -14,7 +14,6 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
-        public bool IsValid() { return name != null; }
     }
 
     public static class SceneManager
@@ -35,20 +34,6 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(string sceneName)
         {
             Engine.PendingScene = sceneName;
-        }
-
-        public static AsyncOperation LoadSceneAsync(string sceneName)
-        {
-            LoadScene(sceneName);
-            var op = new AsyncOperation();
-            sceneLoaded += Done;
-            return op;
-
-            void Done(Scene s, LoadSceneMode m)
-            {
-                op.isDone = true;
-                sceneLoaded -= Done;
-            }
         }
 
         internal static void Activate(string name)
@@ -81,7 +66,7 @@ namespace UnityEngine.Networking
     }
 
     /// <summary>Reads a local file, given as a path or a file:// URL; a missing file is a network error.</summary>
-    public class UnityWebRequest : IDisposable
+    public class UnityWebRequest
     {
         private readonly string url;
 
@@ -96,7 +81,6 @@ namespace UnityEngine.Networking
         public DownloadHandler downloadHandler { get; private set; }
         public bool isNetworkError { get; private set; }
         public bool isHttpError { get { return false; } }
-        public string error { get; private set; }
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
@@ -110,13 +94,8 @@ namespace UnityEngine.Networking
             catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
             {
                 isNetworkError = true;
-                error = e.Message;
             }
             return new UnityWebRequestAsyncOperation { isDone = true };
-        }
-
-        public void Dispose()
-        {
         }
     }
 }

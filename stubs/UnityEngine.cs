@@ -112,6 +112,8 @@ namespace UnityEngine
             Objects.Clear();
             PendingDestroy.Clear();
             NextFrame.Clear();
+            Updaters.Clear();
+            DG.Tweening.TweenRunner.Clear();
             Errors.Clear();
             PendingScene = null;
             QuitRequested = false;
@@ -229,12 +231,6 @@ namespace UnityEngine
                 Engine.PendingDestroy.Add(obj);
         }
 
-        public static void DestroyImmediate(Object obj)
-        {
-            if (!(obj is null))
-                DestroyNow(obj);
-        }
-
         internal static void DestroyNow(Object obj)
         {
             if (obj.destroyed)
@@ -303,7 +299,7 @@ namespace UnityEngine
         private bool _activeSelf = true;
 
         public string tag = "Untagged";
-        public int layer;
+
 
         public GameObject() : this("New Game Object")
         {
@@ -342,8 +338,6 @@ namespace UnityEngine
                 return true;
             }
         }
-
-        public SceneManagement.Scene scene { get { return SceneManagement.SceneManager.GetActiveScene(); } }
 
         public void SetActive(bool value)
         {
@@ -470,8 +464,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public bool CompareTag(string tag) { return this.tag == tag; }
-
         /// <summary>Calls the named method on every enabled behaviour of this object.</summary>
         public void SendMessage(string methodName, object value = null)
         {
@@ -531,7 +523,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive = false) { return _gameObject.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return _gameObject.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return _gameObject.GetComponentInParent<T>(); }
-        public bool CompareTag(string tag) { return _gameObject.tag == tag; }
         public void SendMessage(string methodName, object value = null) { _gameObject.SendMessage(methodName, value); }
     }
 
@@ -604,45 +595,9 @@ namespace UnityEngine
             return co;
         }
 
-        public Coroutine StartCoroutine(string methodName)
-        {
-            return StartCoroutine((IEnumerator)Call(methodName));
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null)
-            {
-                routine.done = true;
-                coroutines.Remove(routine);
-            }
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            coroutines.RemoveAll(c => c.Runs(routine));
-        }
-
-        public void StopAllCoroutines()
-        {
-            foreach (var co in coroutines)
-                co.done = true;
-            coroutines.Clear();
-        }
-
         public void Invoke(string methodName, float time)
         {
             invokes.Add((methodName, Time.time + time));
-        }
-
-        public void CancelInvoke()
-        {
-            invokes.Clear();
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return invokes.Any(i => i.name == methodName);
         }
 
         internal void RunCoroutines()
@@ -666,11 +621,6 @@ namespace UnityEngine
                     Call(inv.name);
                 }
             }
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
         }
     }
 
@@ -743,11 +693,6 @@ namespace UnityEngine
                 done = true;
         }
 
-        internal bool Runs(IEnumerator routine)
-        {
-            return stack.Contains(routine);
-        }
-
         internal bool Ready()
         {
             switch (current)
@@ -758,8 +703,6 @@ namespace UnityEngine
                     return op.isDone;
                 case Coroutine co:
                     return co.done;
-                case CustomYieldInstruction cy:
-                    return !cy.keepWaiting;
                 default:
                     return true;
             }
@@ -815,22 +758,9 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction
-    {
-    }
-
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public void Reset() { }
-    }
-
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress { get { return isDone ? 1 : 0; } }
     }
 
     /// <summary>Clones a hierarchy as Instantiate does and points inner references at the clones.</summary>
@@ -867,7 +797,6 @@ namespace UnityEngine
             map[source] = go;
             map[source.transform] = go.transform;
             go.tag = source.tag;
-            go.layer = source.layer;
             go.transform.CopyRect(source.transform);
             if (!source.activeSelf)
                 go.SetActive(false);
@@ -1020,24 +949,6 @@ namespace UnityEngine
                 parent.children.Add(this);
         }
 
-        public void SetAsLastSibling()
-        {
-            if (_parent != null)
-            {
-                _parent.children.Remove(this);
-                _parent.children.Add(this);
-            }
-        }
-
-        public void SetAsFirstSibling()
-        {
-            if (_parent != null)
-            {
-                _parent.children.Remove(this);
-                _parent.children.Insert(0, this);
-            }
-        }
-
         public Vector3 lossyScale
         {
             get { return _parent == null ? localScale : Vector3.Scale(_parent.lossyScale, localScale); }
@@ -1061,12 +972,6 @@ namespace UnityEngine
             set { rotation = Quaternion.Euler(value); }
         }
 
-        public Vector3 localEulerAngles
-        {
-            get { return localRotation.eulerAngles; }
-            set { localRotation = Quaternion.Euler(value); }
-        }
-
         public Vector3 up { get { return rotation * Vector3.up; } set { } }
         public Vector3 right { get { return rotation * Vector3.right; } }
         public Vector3 forward { get { return rotation * Vector3.forward; } }
@@ -1088,16 +993,6 @@ namespace UnityEngine
             position += rotation * translation;
         }
 
-        public void Translate(float x, float y, float z)
-        {
-            Translate(new Vector3(x, y, z));
-        }
-
-        public void Translate(Vector3 translation, Space relativeTo)
-        {
-            position += relativeTo == Space.World ? translation : rotation * translation;
-        }
-
         public void Rotate(Vector3 eulers)
         {
             localRotation = localRotation * Quaternion.Euler(eulers);
@@ -1108,16 +1003,6 @@ namespace UnityEngine
             Rotate(new Vector3(x, y, z));
         }
 
-        public void Rotate(Vector3 axis, float angle)
-        {
-            localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
-        }
-    }
-
-    public enum Space
-    {
-        World,
-        Self
     }
 
     public class RectTransform : Transform
@@ -1251,7 +1136,6 @@ namespace UnityEngine
         private static readonly Dictionary<KeyCode, int> upFrame = new Dictionary<KeyCode, int>();
 
         public static bool multiTouchEnabled { get; set; }
-        public static int touchCount { get { return 0; } }
 
         /// <summary>Stand-in only: the key goes down for the next frame.</summary>
         public static void Press(KeyCode key)
@@ -1274,7 +1158,6 @@ namespace UnityEngine
             upFrame.Clear();
         }
 
-        public static bool GetKey(KeyCode key) { return held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return downFrame.TryGetValue(key, out int f) && f == Time.frameCount; }
         public static bool GetKeyUp(KeyCode key) { return upFrame.TryGetValue(key, out int f) && f == Time.frameCount; }
     }
@@ -1282,13 +1165,6 @@ namespace UnityEngine
     public static class Random
     {
         private static System.Random rng = new System.Random();
-
-        public static void InitState(int seed)
-        {
-            rng = new System.Random(seed);
-        }
-
-        public static float value { get { return (float)rng.NextDouble(); } }
 
         public static float Range(float min, float max)
         {
@@ -1305,13 +1181,6 @@ namespace UnityEngine
     public static class SystemInfo
     {
         public static string deviceModel { get { return "Standalone PC"; } }
-    }
-
-    public static class Debug
-    {
-        public static void Log(object message) { }
-        public static void LogWarning(object message) { }
-        public static void LogError(object message) { Console.Error.WriteLine(message); }
     }
 
     public class Sprite : Object
@@ -1336,14 +1205,12 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public bool enabled = true;
-        public int sortingOrder;
     }
 
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX;
 
         /// <summary>A placeholder sprite is one unit square.</summary>
         public Bounds bounds
@@ -1358,7 +1225,6 @@ namespace UnityEngine
 
     public class Collider2D : Behaviour
     {
-        public bool isTrigger;
     }
 
     public class BoxCollider2D : Collider2D
@@ -1367,31 +1233,17 @@ namespace UnityEngine
 
     public class CircleCollider2D : Collider2D
     {
-        public float radius = 0.5f;
-    }
-
-    public class PolygonCollider2D : Collider2D
-    {
-    }
-
-    public class Rigidbody2D : Component
-    {
     }
 
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
         public bool loop;
-        public float volume = 1;
-        public bool mute;
-        public bool playOnAwake;
 
         public bool isPlaying { get; private set; }
 
         public void Play() { isPlaying = clip != null; }
         public void Stop() { isPlaying = false; }
-        public void Pause() { isPlaying = false; }
-        public void PlayOneShot(AudioClip clip) { }
     }
 
     public struct AnimatorStateInfo
@@ -1408,15 +1260,9 @@ namespace UnityEngine
         private readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         private AnimatorStateInfo info;
 
-        public float speed = 1;
-
         public void SetBool(string name, bool value) { parameters[name] = value; }
-        public bool GetBool(string name) { return parameters.TryGetValue(name, out var v) && (bool)v; }
         public void SetInteger(string name, int value) { parameters[name] = value; }
-        public int GetInteger(string name) { return parameters.TryGetValue(name, out var v) ? (int)v : 0; }
-        public void SetFloat(string name, float value) { parameters[name] = value; }
         public void SetTrigger(string name) { parameters[name] = true; }
-        public void ResetTrigger(string name) { parameters.Remove(name); }
 
         public void Play(string stateName, int layer = -1, float normalizedTime = 0)
         {
@@ -1426,16 +1272,9 @@ namespace UnityEngine
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return info; }
     }
 
-    public enum CameraClearFlags
-    {
-        Skybox,
-        SolidColor
-    }
-
     /// <summary>An orthographic camera over a screen of pixelWidth by pixelHeight.</summary>
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5;
         public float aspect = 9f / 16f;
         public int pixelWidth = 1080;
@@ -1476,18 +1315,6 @@ namespace UnityEngine
         {
             return ViewportToWorldPoint(new Vector3(p.x / pixelWidth, p.y / pixelHeight, p.z));
         }
-
-        public Vector3 WorldToScreenPoint(Vector3 p)
-        {
-            Vector3 v = WorldToViewportPoint(p);
-            return new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z);
-        }
-    }
-
-    public static class Screen
-    {
-        public static int width { get { return 1080; } }
-        public static int height { get { return 1920; } }
     }
 
     public enum TouchPhase
@@ -1499,22 +1326,7 @@ namespace UnityEngine
         Canceled
     }
 
-    public struct Touch
-    {
-        public int fingerId;
-        public Vector2 position;
-        public Vector2 deltaPosition;
-        public TouchPhase phase;
-    }
-
     public class Canvas : Behaviour
     {
-    }
-
-    public class CanvasGroup : Behaviour
-    {
-        public float alpha = 1;
-        public bool blocksRaycasts = true;
-        public bool interactable = true;
     }
 }
