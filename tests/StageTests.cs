@@ -67,9 +67,10 @@ public class StageTests
         var planes = Scene.Get<List<MapElement>>(stage.Map, "EnemyPlaneInstances");
         var kamikazes = Scene.Get<List<MapElement>>(stage.Map, "KamikazeInstances");
         Assert.DoesNotContain(planes, p => p.ContainState(State.StateType.Running));
-        Game.Run(14);
-        Assert.Equal(1, Scene.Get<short>(stage.UI, "warningTimes"));
-        Assert.Contains(kamikazes, k => k.ContainState(State.StateType.Running));
+        Assert.True(Game.RunUntil(() => Scene.Get<short>(stage.UI, "warningTimes") == 1, 14));
+        Game.Run(1.1f);
+        Assert.All(kamikazes, k => Assert.True(k.ContainState(State.StateType.Running)));
+        Assert.True(Game.RunUntil(() => planes.Any(p => p.ContainState(State.StateType.Firing)), 5));
         var plane = planes.First(p => p.ContainState(State.StateType.Firing));
         Assert.True(Game.RunUntil(() => GameObject.Find("EnemyBullet(Clone)") != null, 2));
 
@@ -121,7 +122,7 @@ public class StageTests
         Assert.True(bombButton.interactable);
 
         float before = Fuel;
-        Game.Run(1);
+        Assert.True(Game.RunUntil(() => Fuel < before, 1.1f));
         Assert.Equal(before - Mathf.Log(10, 2.718f), Fuel, 3);
         enemy.transform.position = new Vector3(0, 0, -5);
         Game.Run(0.05f);
