@@ -878,7 +878,7 @@ namespace UnityEngine
         }
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal readonly List<Transform> children = new List<Transform>();
         private Transform _parent;
@@ -910,12 +910,6 @@ namespace UnityEngine
 
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
-        public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
-
-        public Transform Find(string name)
-        {
-            return children.FirstOrDefault(c => c.name == name);
-        }
 
         public void SetParent(Transform parent)
         {
