@@ -19,6 +19,8 @@ public class StageTests
         var stage = StageScene.Build();
         Game.Run(0.1f);
         Assert.Equal(StageState.OnPreparing, stage._StageState);
+        Assert.Equal(10, StageManager.Border.topBorder, 3);
+        Assert.Equal(-5.625f, StageManager.Border.leftBorder, 3);
         Game.Run(2.8f);
         Assert.Equal(StageState.OnPreparing, stage._StageState);
         Game.Run(0.3f);
@@ -48,7 +50,11 @@ public class StageTests
         Assert.Equal(new[] { 1, 2 }, maps.Select(m => m.BKIdx));
         Game.Run(16);
         Assert.Equal(new[] { 2, 3 }, maps.Select(m => m.BKIdx));
+        System.Func<bool> entering = () => stage.UI.CanvasTransform.GetComponentsInChildren<PersonDialogg>()
+            .Any(d => Scene.Get<Text>(d, "ContentText").text == Doolittle.Enter);
+        Assert.True(entering());
         Game.Run(8);
+        Assert.False(entering());
         Assert.False(Scene.Get<bool>(stage.Map, "OnRunning"));
         Assert.Null(won);
         Game.Run(20);
