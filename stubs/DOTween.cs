@@ -249,8 +249,6 @@ namespace DG.Tweening
 
         internal static void Add(Tween t)
         {
-            if (!Engine.Updaters.Contains(Update))
-                Engine.Updaters.Add(Update);
             active.Add(t);
         }
 
@@ -259,7 +257,7 @@ namespace DG.Tweening
             active.Clear();
         }
 
-        private static void Update(float dt)
+        internal static void Update(float dt)
         {
             foreach (var t in active.ToArray())
             {
@@ -353,9 +351,7 @@ namespace DG.Tweening
 
         public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
         {
-            Vector3 start = Vector3.zero;
-            return new Tweener(target, duration, () => start = Signed(target.eulerAngles), t =>
-                target.rotation = Quaternion.Euler(start + (Signed(endValue) - start) * t));
+            return To(target, duration, () => Signed(target.eulerAngles), v => target.rotation = Quaternion.Euler(v), Signed(endValue));
         }
 
         private static Vector3 Signed(Vector3 e)
@@ -366,9 +362,8 @@ namespace DG.Tweening
         /// <summary>Shakes around the start position, smaller as it goes, and ends back there.</summary>
         public static Tweener DOShakePosition(this Transform target, float duration, float strength = 1, int vibrato = 10, float randomness = 90, bool snapping = false, bool fadeOut = true)
         {
-            Vector3 start = Vector3.zero;
             Vector3 offset = Vector3.zero;
-            return new Tweener(target, duration, () => start = target.localPosition, t =>
+            return new Tweener(target, duration, null, t =>
             {
                 target.localPosition -= offset;
                 float s = strength * (1 - t);

@@ -17,7 +17,6 @@ namespace UnityEngine
         internal static readonly List<GameObject> Objects = new List<GameObject>();
         internal static readonly List<Object> PendingDestroy = new List<Object>();
         internal static readonly List<Action> NextFrame = new List<Action>();
-        internal static readonly List<Action<float>> Updaters = new List<Action<float>>();
         internal static string PendingScene;
 
         /// <summary>
@@ -46,7 +45,6 @@ namespace UnityEngine
         public static void Step(float deltaTime)
         {
             Time.deltaTime = deltaTime * Time.timeScale;
-            Time.unscaledDeltaTime = deltaTime;
             Time.time += Time.deltaTime;
             Time.frameCount++;
 
@@ -76,16 +74,13 @@ namespace UnityEngine
             }
             foreach (var b in LiveBehaviours())
                 b.RunCoroutines();
-            foreach (var updater in Updaters.ToList())
+            try
             {
-                try
-                {
-                    updater(Time.deltaTime);
-                }
-                catch (Exception e)
-                {
-                    LogException(e);
-                }
+                DG.Tweening.TweenRunner.Update(Time.deltaTime);
+            }
+            catch (Exception e)
+            {
+                LogException(e);
             }
             foreach (var b in LiveBehaviours())
             {
@@ -112,7 +107,6 @@ namespace UnityEngine
             Objects.Clear();
             PendingDestroy.Clear();
             NextFrame.Clear();
-            Updaters.Clear();
             DG.Tweening.TweenRunner.Clear();
             Errors.Clear();
             PendingScene = null;
@@ -208,25 +202,10 @@ namespace UnityEngine
         public override int GetHashCode() { return base.GetHashCode(); }
         public override string ToString() { return name; }
 
-        public static void Destroy(Object obj, float t = 0)
+        public static void Destroy(Object obj)
         {
             if (obj is null || obj.destroyed)
                 return;
-            if (t > 0)
-            {
-                float at = Time.time + t;
-                Action<float> wait = null;
-                wait = dt =>
-                {
-                    if (Time.time >= at)
-                    {
-                        Engine.Updaters.Remove(wait);
-                        Destroy(obj);
-                    }
-                };
-                Engine.Updaters.Add(wait);
-                return;
-            }
             if (!Engine.PendingDestroy.Contains(obj))
                 Engine.PendingDestroy.Add(obj);
         }
@@ -276,11 +255,6 @@ namespace UnityEngine
             return (T)Cloner.Clone(original, parent, null, null);
         }
 
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        {
-            return (T)Cloner.Clone(original, parent, null, null);
-        }
-
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             return (T)Cloner.Clone(original, null, position, rotation);
@@ -299,11 +273,6 @@ namespace UnityEngine
         private bool _activeSelf = true;
 
         public string tag = "Untagged";
-
-
-        public GameObject() : this("New Game Object")
-        {
-        }
 
         public GameObject(string name)
         {
@@ -602,7 +571,7 @@ namespace UnityEngine
 
         internal void RunCoroutines()
         {
-            if (!isActiveAndEnabled && !(enabled == false && gameObject.activeInHierarchy))
+            if (!gameObject.activeInHierarchy)
                 return;
             foreach (var co in coroutines.ToList())
             {
@@ -773,9 +742,6 @@ namespace UnityEngine
             GameObject copy = CopyTree(source, map);
             if (parent != null)
                 copy.transform.SetParentRaw(parent);
-            copy.transform.localPosition = source.transform.localPosition;
-            copy.transform.localRotation = source.transform.localRotation;
-            copy.transform.localScale = source.transform.localScale;
             if (position.HasValue)
             {
                 copy.transform.position = position.Value;
@@ -793,11 +759,14 @@ namespace UnityEngine
 
         private static GameObject CopyTree(GameObject source, Dictionary<Object, Object> map)
         {
-            var go = new GameObject(source.name + (source.transform.parent == null || map.Count == 0 ? "(Clone)" : ""));
+            var go = new GameObject(source.name + (map.Count == 0 ? "(Clone)" : ""));
             map[source] = go;
             map[source.transform] = go.transform;
             go.tag = source.tag;
             go.transform.CopyRect(source.transform);
+            go.transform.localPosition = source.transform.localPosition;
+            go.transform.localRotation = source.transform.localRotation;
+            go.transform.localScale = source.transform.localScale;
             if (!source.activeSelf)
                 go.SetActive(false);
             foreach (var c in source.components)
@@ -810,13 +779,7 @@ namespace UnityEngine
                 map[c] = n;
             }
             foreach (var child in source.transform.children)
-            {
-                var cc = CopyTree(child.gameObject, map);
-                cc.transform.SetParentRaw(go.transform);
-                cc.transform.localPosition = child.localPosition;
-                cc.transform.localRotation = child.localRotation;
-                cc.transform.localScale = child.localScale;
-            }
+                CopyTree(child.gameObject, map).transform.SetParentRaw(go.transform);
             return go;
         }
 
@@ -894,7 +857,6 @@ namespace UnityEngine
         public Transform parent
         {
             get { return _parent; }
-            set { SetParent(value); }
         }
 
         public Transform root
@@ -910,11 +872,6 @@ namespace UnityEngine
 
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
-
-        public void SetParent(Transform parent)
-        {
-            SetParent(parent, true);
-        }
 
         public void SetParent(Transform parent, bool worldPositionStays)
         {
@@ -963,10 +920,9 @@ namespace UnityEngine
         public Vector3 eulerAngles
         {
             get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
         }
 
-        public Vector3 up { get { return rotation * Vector3.up; } set { } }
+        public Vector3 up { get { return rotation * Vector3.up; } }
         public Vector3 right { get { return rotation * Vector3.right; } }
         public Vector3 forward { get { return rotation * Vector3.forward; } }
 
@@ -996,7 +952,6 @@ namespace UnityEngine
         {
             Rotate(new Vector3(x, y, z));
         }
-
     }
 
     public class RectTransform : Transform
@@ -1061,7 +1016,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
         public static float fixedDeltaTime { get { return deltaTime; } set { } }
         public static float time { get; internal set; }
         public static int frameCount { get; internal set; }
