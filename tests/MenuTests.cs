@@ -7,11 +7,6 @@ using Xunit;
 
 public class MenuTests
 {
-    private static void Click(object owner, string button)
-    {
-        Scene.Get<Button>(owner, button).onClick.Invoke();
-    }
-
     [Fact]
     public void TitleShowsPlayerInfoAndStartSpendsStaminaAndLoadsTheStage()
     {
@@ -24,13 +19,13 @@ public class MenuTests
         Assert.Equal("25", Scene.Get<Text>(title, "CoinsText").text);
         Assert.Equal("2/60", Scene.Get<Text>(title, "PhysicalText").text);
 
-        Click(title, "StartButton");
+        Scene.Click(title, "StartButton");
         Game.Run(0.1f);
         Assert.Equal(MainUIMessage.MSG_NeedPhysical, MainMenu.Message(main));
         Assert.Equal(2, GameManager.Record.PlayerRecord.nPhysical);
 
         GameManager.Record.ChangePhysical(8);
-        Click(title, "StartButton");
+        Scene.Click(title, "StartButton");
         Assert.Equal(7, GameManager.Record.PlayerRecord.nPhysical);
         Game.Run(4);
         Assert.NotEqual("Stage", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
@@ -127,10 +122,10 @@ public class MenuTests
         Assert.Equal(price.ToString(), Scene.Get<Text>(cannon, "priceText").text);
 
         GameManager.Record.PlayerRecord.nCoins = price;
-        Click(cannon, "getButton");
+        Scene.Click(cannon, "getButton");
         var panel = Scene.Get<ShopGetItemPanel>(MainUIManager.Shop, "ItemPanel");
         Assert.True(panel.gameObject.activeSelf);
-        Click(panel, "getButton");
+        Scene.Click(panel, "getButton");
 
         Assert.Equal(0, GameManager.Record.PlayerRecord.nCoins);
         Assert.Equal(2, GameManager.Record.PlayerRecord.ShopLevelList[(int)ShopItemType.Cannon]);
@@ -141,8 +136,8 @@ public class MenuTests
         Game.Run(0.1f);
         Assert.Equal(string.Format(MainUIMessage.MSG_ItemLevelUp, "机炮数量"), MainMenu.Message(main));
 
-        Click(cannon, "getButton");
-        Click(panel, "getButton");
+        Scene.Click(cannon, "getButton");
+        Scene.Click(panel, "getButton");
         Game.Run(0.1f);
         Assert.Equal(MainUIMessage.MSG_NeedCoins, MainMenu.Message(main));
         Assert.Equal(2, GameManager.Record.PlayerRecord.ShopLevelList[(int)ShopItemType.Cannon]);
@@ -150,7 +145,7 @@ public class MenuTests
         panel.OnClose();
 
         GameManager.Record.PlayerRecord.ShopLevelList[(int)ShopItemType.TopGun] = 1;
-        Click(nodes.Single(n => n.ItemType == ShopItemType.TopGun), "getButton");
+        Scene.Click(nodes.Single(n => n.ItemType == ShopItemType.TopGun), "getButton");
         Game.Run(0.1f);
         Assert.Equal(MainUIMessage.MSG_MaxLevel, MainMenu.Message(main));
         Assert.False(panel.gameObject.activeSelf);
@@ -166,29 +161,29 @@ public class MenuTests
         GameManager.Record.ChangePhysical(-30);
         GameManager.Record.PlayerRecord.nCoins = 150;
 
-        Click(physical, "Btn_CoinsBuy");
+        Scene.Click(physical, "Btn_CoinsBuy");
         Assert.Equal(40, GameManager.Record.PlayerRecord.nPhysical);
         Assert.Equal(50, GameManager.Record.PlayerRecord.nCoins);
-        Click(physical, "Btn_CoinsBuy");
+        Scene.Click(physical, "Btn_CoinsBuy");
         Game.Run(0.1f);
         Assert.Equal(MainUIMessage.MSG_NeedCoins, MainMenu.Message(main));
         Assert.Equal(40, GameManager.Record.PlayerRecord.nPhysical);
 
-        Click(physical, "Btn_ADBuy");
+        Scene.Click(physical, "Btn_ADBuy");
         Game.Run(0.1f);
         Assert.Equal(MainUIMessage.MSG_ADNotReady, MainMenu.Message(main));
-        Click(coins, "Btn_ADBuy");
+        Scene.Click(coins, "Btn_ADBuy");
         Game.Run(0.1f);
         Assert.Equal(MainUIMessage.MSG_ADNotReady, MainMenu.Message(main));
         Assert.Equal(40, GameManager.Record.PlayerRecord.nPhysical);
         Assert.Equal(50, GameManager.Record.PlayerRecord.nCoins);
 
         TradPlusAndroid.MarkAdLoaded();
-        Click(physical, "Btn_ADBuy");
-        Click(physical, "Btn_ADBuy");
+        Scene.Click(physical, "Btn_ADBuy");
+        Scene.Click(physical, "Btn_ADBuy");
         Assert.Equal(50, GameManager.Record.PlayerRecord.nPhysical);
         TradPlusAndroid.MarkAdLoaded();
-        Click(coins, "Btn_ADBuy");
+        Scene.Click(coins, "Btn_ADBuy");
         Assert.Equal(100, GameManager.Record.PlayerRecord.nCoins);
     }
 
@@ -218,16 +213,16 @@ public class MenuTests
         Text weight = Scene.Get<Text>(MainUIManager.Assembling, "Residualload");
         Assert.Equal("45/48", weight.text);
 
-        Click(Tip(AssemblingType.Tank), "PlusButtom");
+        Scene.Click(Tip(AssemblingType.Tank), "PlusButtom");
         Assert.Equal(1, Tip(AssemblingType.Tank).Num);
-        Click(Tip(AssemblingType.Bomb), "DownButtom");
-        Click(Tip(AssemblingType.Bomb), "PlusButtom");
+        Scene.Click(Tip(AssemblingType.Bomb), "DownButtom");
+        Scene.Click(Tip(AssemblingType.Bomb), "PlusButtom");
         Assert.Equal(2, Tip(AssemblingType.Bomb).Num);
         for (int i = 0; i < 3; i++)
-            Click(Tip(AssemblingType.Bomb), "DownButtom");
+            Scene.Click(Tip(AssemblingType.Bomb), "DownButtom");
         Assert.Equal(0, Tip(AssemblingType.Bomb).Num);
-        Click(Tip(AssemblingType.MachineGun), "DownButtom");
-        Click(Tip(AssemblingType.Tank), "PlusButtom");
+        Scene.Click(Tip(AssemblingType.MachineGun), "DownButtom");
+        Scene.Click(Tip(AssemblingType.Tank), "PlusButtom");
         Assert.Equal(2, Tip(AssemblingType.Tank).Num);
         Assert.Equal("40/48", weight.text);
 
@@ -280,8 +275,8 @@ public class MenuTests
         Assert.True(sources[0].isPlaying);
 
         Game.Run(0.3f);
-        Click(setting, "MusicButton");
-        Click(setting, "SoundButton");
+        Scene.Click(setting, "MusicButton");
+        Scene.Click(setting, "SoundButton");
         Assert.False(GameManager.Sound.IsMusic);
         Assert.False(GameManager.Sound.IsVolume);
         Assert.False(sources[0].isPlaying);
@@ -291,7 +286,7 @@ public class MenuTests
         Assert.False(sources[1].isPlaying);
 
         Game.Run(0.3f);
-        Click(setting, "MusicButton");
+        Scene.Click(setting, "MusicButton");
         Assert.True(sources[0].isPlaying);
         Assert.Equal("Music/Msc_StageMusic", sources[0].clip.name);
     }

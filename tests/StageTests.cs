@@ -143,10 +143,10 @@ public class StageTests
         var revive = Scene.Get<RevivePanel>(stage.UI, "revivePanel");
         Assert.Equal(StageState.OnRevive, stage._StageState);
         Assert.True(revive.Active);
-        Scene.Get<Button>(revive, "Btn_ADBuy").onClick.Invoke();
+        Scene.Click(revive, "Btn_ADBuy");
         Assert.True(revive.Active);
         GameManager.Record.PlayerRecord.nCoins = 150;
-        Scene.Get<Button>(revive, "Btn_CoinsBuy").onClick.Invoke();
+        Scene.Click(revive, "Btn_CoinsBuy");
         Assert.False(revive.Active);
         Assert.Equal(StageState.OnRunning, stage._StageState);
         Assert.Equal(50, GameManager.Record.PlayerRecord.nCoins);
@@ -164,7 +164,7 @@ public class StageTests
         Game.Run(1.1f);
         var revive = Scene.Get<RevivePanel>(stage.UI, "revivePanel");
         TradPlusAndroid.MarkAdLoaded();
-        Scene.Get<Button>(revive, "Btn_ADBuy").onClick.Invoke();
+        Scene.Click(revive, "Btn_ADBuy");
         Assert.Equal(StageState.OnRunning, stage._StageState);
 
         GameManager.Record.PlayerRecord.playerUnit.Fuel = 1;
@@ -189,7 +189,7 @@ public class StageTests
         GameManager.Record.PlayerRecord.playerUnit.Fuel = 1;
         Game.Run(1.1f);
         var revive = Scene.Get<RevivePanel>(stage.UI, "revivePanel");
-        Scene.Get<Button>(revive, "BackPanel").onClick.Invoke();
+        Scene.Click(revive, "BackPanel");
         StageManager.OnComplete -= onComplete;
         Assert.False(won);
         Assert.False(revive.Active);
@@ -203,7 +203,7 @@ public class StageTests
         var buildings = Scene.Get<List<MapElement>>(stage.Map, "BuildingsPrefabs");
         var house = Object.Instantiate(buildings.Single(b => b.name == "Element30"), new Vector3(0, 0, 10), Quaternion.identity);
         var factory = Object.Instantiate(buildings.Single(b => b.name == "Element31"), new Vector3(0.5f, 0, 10), Quaternion.identity);
-        Scene.Get<Button>(stage.UI, "BoomButton").onClick.Invoke();
+        Scene.Click(stage.UI, "BoomButton");
         Game.Run(0.1f);
         var bomb = GameObject.Find("PlayerBomb(Clone)");
         bomb.GetComponent<Animator>().Play("boom", 0, 1);
@@ -240,8 +240,8 @@ public class StageTests
         Game.Run(1);
         Assert.Equal(y, map.transform.position.y);
 
-        Scene.Get<Button>(pause, "MusicButton").onClick.Invoke();
-        Scene.Get<Button>(pause, "SoundButton").onClick.Invoke();
+        Scene.Click(pause, "MusicButton");
+        Scene.Click(pause, "SoundButton");
         Assert.False(GameManager.Sound.IsMusic);
         Assert.False(GameManager.Sound.IsVolume);
 
@@ -254,9 +254,9 @@ public class StageTests
         Assert.True(map.transform.position.y < y);
 
         GameManager.TongJi.AddDestroyedBuilding((int)ElementID.ImperialPalace);
-        Scene.Get<Button>(pause, "BackMainUiBtn").onClick.Invoke();
+        Scene.Click(pause, "BackMainUiBtn");
         var dialog = stage.UI.CanvasTransform.GetComponentInChildren<NormalDialog>();
-        Scene.Get<Button>(dialog, "PositiveButton").onClick.Invoke();
+        Scene.Click(dialog, "PositiveButton");
         Game.Run(1);
         Assert.Equal("Main", SceneManager.GetActiveScene().name);
         Assert.Equal(0, GameManager.Record.PlayerRecord.nCoins);

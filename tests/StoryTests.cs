@@ -42,8 +42,8 @@ public class StoryTests
 
         GameManager.Scene.LoadAvgScene(AVGID.Arrived, "FinalEstimate");
         Game.Run(0.5f);
-        Scene.Get<Button>(avg, "Controller").onClick.Invoke();
-        Scene.Get<Button>(avg, "Controller").onClick.Invoke();
+        Scene.Click(avg, "Controller");
+        Scene.Click(avg, "Controller");
         Game.Run(1.1f);
         Assert.Equal("FinalEstimate", SceneManager.GetActiveScene().name);
     }
@@ -61,7 +61,7 @@ public class StoryTests
         Assert.True(Scene.Get<GameObject>(start, "StartPanelNode").activeSelf);
         Assert.False(Scene.Get<GameObject>(start, "SliderNode").activeSelf);
 
-        Scene.Get<Button>(start, "StartButton").onClick.Invoke();
+        Scene.Click(start, "StartButton");
         Game.Run(0.4f);
         Assert.Equal("AVG", SceneManager.GetActiveScene().name);
         Assert.Equal(AVGID.GameStart, GameManager.Scene.NextAVGID);
@@ -104,10 +104,10 @@ public class StoryTests
         Assert.Equal(33f, Scene.Get<GameObject>(panel, "NormalPanel").transform.localPosition.y, 3);
         Assert.True(detail.interactable);
 
-        Scene.Get<Button>(panel, "PalyADButton").onClick.Invoke();
+        Scene.Click(panel, "PalyADButton");
         Assert.Equal(coins, GameManager.Record.PlayerRecord.nCoins);
         TradPlusAndroid.MarkAdLoaded();
-        Scene.Get<Button>(panel, "PalyADButton").onClick.Invoke();
+        Scene.Click(panel, "PalyADButton");
         Assert.Equal(coins + 30, GameManager.Record.PlayerRecord.nCoins);
         Assert.False(Scene.Get<Button>(panel, "PalyADButton").gameObject.activeSelf);
         Game.Run(0.1f);
@@ -115,7 +115,7 @@ public class StoryTests
 
         var reloads = new List<bool>();
         GameManager.Scene.LoadMainSceneAction += reloads.Add;
-        Scene.Get<Button>(panel, "BackButton").onClick.Invoke();
+        Scene.Click(panel, "BackButton");
         Game.Run(1);
         Assert.Equal("Main", SceneManager.GetActiveScene().name);
         Assert.Equal(new List<bool> { false }, reloads);
