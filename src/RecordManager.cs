@@ -135,7 +135,7 @@ public class RecordManager : MonoBehaviour, IGameInterface
             _playerRecord.nPhysical = 60 - addVaule;
 
             //下次增体力剩余时间
-            GameManager.GetInstance().PhysicalTime = num % 60;
+            GameManager.GetInstance().PhysicalTime = num % 60 == 0 ? 60 : num % 60;
             }
             
             GameManager.GetInstance().CheckPhysical(false);

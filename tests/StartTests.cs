@@ -108,6 +108,15 @@ public class StartTests
         Assert.Equal("00:" + left.ToString("00"), clock.GetComponent<Text>().text);
         Game.Run(60);
         Assert.Equal(56, GameManager.Record.PlayerRecord.nPhysical);
+
+        record = GameManager.Record.PlayerRecord;
+        record.nPhysical = 40;
+        record.RecordTime = DateTime.Now.AddSeconds(-120);
+        GameManager.Record.SaveRecord();
+        Game.Boot(dir);
+        Game.Run(3);
+        Assert.Equal(42, GameManager.Record.PlayerRecord.nPhysical);
+        Assert.InRange(GameManager.GetInstance().PhysicalTime, 55, 59);
     }
 
     [Fact]
