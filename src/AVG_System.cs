@@ -109,13 +109,15 @@ public class AVG_System : MonoBehaviour
             switchImage = Instantiate(SwitchImage, HUDCanvas.transform);
             switchImage.transform.localPosition = Vector3.zero;
         }
+        // A fade still running is stopped, so only the newest one loads the next scene.
+        switchImage.DOKill();
         if (enter == true)
         {
             switchImage.color = new Color(1, 1, 1, 1);
             switchImage.DOFade(0, 0.3f).SetEase(Ease.InCubic).OnComplete(() =>
             {
                 if (switchImage != null)
-                    Destroy(switchImage);
+                    Destroy(switchImage.gameObject);
             });
         }
         else
@@ -144,10 +146,11 @@ public class AVG_System : MonoBehaviour
         if (AvgUnits[0].BK != "")
         {
             // With CurImg 0, the sprite loads into image 1, image 0 fades out, image 1 fades in,
-            // and CurImg becomes 1 when the fade ends.
+            // and CurImg becomes 1 at once, so a click during the fade starts from image 1.
             BkImages[CurImg != 0 ? 0 : 1].sprite = Resources.Load<Sprite>("Images/AVG/" + AvgUnits[0].BK);
             BkImages[CurImg].DOFade(0, 1);
-            BkImages[CurImg != 0 ? 0 : 1].DOFade(1, 1).OnComplete(() => CurImg = (CurImg != 0 ? 0 : 1));
+            CurImg = CurImg != 0 ? 0 : 1;
+            BkImages[CurImg].DOFade(1, 1);
         }
         if (AvgUnits[0].HeadImg != "")
         {

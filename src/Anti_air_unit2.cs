@@ -16,6 +16,7 @@ public class Anti_air_unit2 : MonoBehaviour
     private float deltaT;
     private int Times;
     private bool IsRunning = true;
+    private bool HasHit;
 
     private Collider2D ThisCollider;
 
@@ -107,9 +108,9 @@ public class Anti_air_unit2 : MonoBehaviour
             Destroy(collision.gameObject);
         }
 
-        // A hit only counts while the explosion is running (IsRunning false); setting it true
-        // afterwards keeps one blast from hitting twice.
-        if(IsRunning)
+        // A hit only counts while the explosion is running (IsRunning false); HasHit keeps one
+        // blast from hitting twice without letting the shell fly on.
+        if(IsRunning || HasHit)
         {
             return;
         }
@@ -119,7 +120,7 @@ public class Anti_air_unit2 : MonoBehaviour
             return;
         }
 
-        IsRunning = true;
+        HasHit = true;
 
         StageManager.GetInstance().SendMsgToStage(StageMsg.MSG_PlayerGetHitByAntiAir, null);
     }

@@ -35,13 +35,14 @@ public class CoinPanel : MonoBehaviour, IMainUIPanel
         {
             BackPanel.gameObject.SetActive(Active);
             transform.localScale = originScal;
-            // Opens from 0.7 scale and overshoots to 1 over 0.2s. Closing only hides the backdrop,
-            // so the callback never runs on close.
+            // Opens from 0.7 scale and overshoots to 1 over 0.2s. Closing only hides the backdrop
+            // and runs the callback at once.
             transform.DOScale(Vector3.one, 0.2f).SetEase(Ease.OutBack).OnComplete(OnAnimationComplete);
         }
         else
         {
             BackPanel.gameObject.SetActive(Active);
+            OnAnimationComplete?.Invoke();
         }
     }
     private void Awake()

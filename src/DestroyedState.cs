@@ -27,10 +27,14 @@ public class DestroyedState : State
     }
     public override void OnEnterState()
     {
-        // Entering again after a complete break removes this state instead of rerunning it; the
-        // code below still runs afterwards.
+        // Entering again after a complete break: a ruined building ignores it, since removing the
+        // state would report it destroyed again; a reused plane removes it and crashes again.
         if (HasBeenBroken)
         {
+            if (_element.ThisUnit.Type == UnitType.UnitType_Building)
+            {
+                return;
+            }
             _element.RemoveState(this._StateType);
         }
         if (_element.ContainState(State.StateType.RotateFire))

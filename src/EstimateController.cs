@@ -52,7 +52,7 @@ public class EstimateController : MonoBehaviour
             switchImage.DOFade(0, 0.3f).SetEase(Ease.InCubic).OnComplete(() =>
             {
                 if (switchImage != null)
-                    Destroy(switchImage);
+                    Destroy(switchImage.gameObject);
             });
         }
         else

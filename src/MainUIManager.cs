@@ -223,8 +223,7 @@ public class MainUIManager : MonoBehaviour
     }
     /// <summary>
     /// Touch is blocked until the panel's open animation ends. Opening a panel that is already
-    /// active calls EnableTouch at once for CoinPanel and PhysicalPanel; RecordPanel and
-    /// SettingPanel return without calling it.
+    /// active calls EnableTouch at once.
     /// </summary>
     private void OnOpenPanel(PanelType type)
     {
@@ -378,9 +377,7 @@ public class MainUIManager : MonoBehaviour
             {
                 if (switchImage != null)
                 {
-                    // Destroys only the Image component; the overlay GameObject stays in the
-                    // scene.
-                    Destroy(switchImage);
+                    Destroy(switchImage.gameObject);
                 }
             });
         }

@@ -345,7 +345,7 @@ public class MapElement : MonoBehaviour
 
         // Ignores repeat launches for something already moving; the only state allowed beforehand
         // is RotateFire.
-        if (UpdatingStates.Count != 0 && !ContainState(State.StateType.RotateFire))
+        if (UpdatingStates.Count > (ContainState(State.StateType.RotateFire) ? 1 : 0))
         {
             return;
         }

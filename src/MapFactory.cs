@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System.Xml;
+using System.Globalization;
 
 public class Zone
 {
@@ -40,6 +41,8 @@ public class MapFactory
 
     private List<int> MapIds;
 
+    private List<XmlNode> MapNodes;
+
     public static MapFactory GetInstance()
     {
         if (_this == null)
@@ -54,6 +57,7 @@ public class MapFactory
     {
         MapDatas = new List<MapData>();
         MapIds = new List<int>();
+        MapNodes = new List<XmlNode>();
 
         XmlDocument doc = new XmlDocument();
         // Turns off external entity and DTD resolution while the map configuration is loaded.
@@ -75,8 +79,7 @@ public class MapFactory
 
         int searchID = -1;
 
-        // The position of an ID in MapIds is taken to be the position of its node under Map, so
-        // every map node needs exactly one ID child, or later lookups pick the wrong node.
+        // MapNodes holds the node of each ID in MapIds at the same position.
         for (int i = 0; i < MapIds.Count; ++i)
         {
             if (MapIds[i] == _nID)
@@ -92,7 +95,7 @@ public class MapFactory
             return null;
         }
 
-        XmlNode UnitNode = RootNode.Item(searchID);
+        XmlNode UnitNode = MapNodes[searchID];
 
         PutUnitData(UnitNode, _data);
 
@@ -110,30 +113,30 @@ public class MapFactory
             switch (tag)
             {
                 case "leftbottomX":
-                    // float.Parse follows the current culture, so a comma-decimal locale can
-                    // misread "1.5". Corners that are missing stay at zero.
-                    _data.leftbottom.x = float.Parse(node.InnerText);
+                    // Read in the invariant culture, so "1.5" means the same in every locale.
+                    // Corners that are missing stay at zero.
+                    _data.leftbottom.x = float.Parse(node.InnerText, CultureInfo.InvariantCulture);
                     break;
                 case "leftbottomY":
-                    _data.leftbottom.y = float.Parse(node.InnerText);
+                    _data.leftbottom.y = float.Parse(node.InnerText, CultureInfo.InvariantCulture);
                     break;
                 case "rightbottomX":
-                    _data.rightbottom.x = float.Parse(node.InnerText);
+                    _data.rightbottom.x = float.Parse(node.InnerText, CultureInfo.InvariantCulture);
                     break;
                 case "rightbottomY":
-                    _data.rightbottom.y = float.Parse(node.InnerText);
+                    _data.rightbottom.y = float.Parse(node.InnerText, CultureInfo.InvariantCulture);
                     break;
                 case "lefttopX":
-                    _data.lefttop.x = float.Parse(node.InnerText);
+                    _data.lefttop.x = float.Parse(node.InnerText, CultureInfo.InvariantCulture);
                     break;
                 case "lefttopY":
-                    _data.lefttop.y = float.Parse(node.InnerText);
+                    _data.lefttop.y = float.Parse(node.InnerText, CultureInfo.InvariantCulture);
                     break;
                 case "righttopX":
-                    _data.righttop.x = float.Parse(node.InnerText);
+                    _data.righttop.x = float.Parse(node.InnerText, CultureInfo.InvariantCulture);
                     break;
                 case "righttopY":
-                    _data.righttop.y = float.Parse(node.InnerText);
+                    _data.righttop.y = float.Parse(node.InnerText, CultureInfo.InvariantCulture);
                     break;
             }
         }
@@ -153,6 +156,7 @@ public class MapFactory
                 {
                     case "ID":
                         MapIds.Add(int.Parse(node.InnerText));
+                        MapNodes.Add(RootNode.Item(i));
                         break;
                 }
             }

@@ -142,6 +142,8 @@ public class PausePanel: MonoBehaviour {
             return;
         }
         _active = value;
+        // A slide still running is stopped, so an old exit cannot hide the panel just shown.
+        PausePanelNode.transform.DOKill();
         if (_active) {
             PauseNode.SetActive(true);
             BackGround.SetActive(true);

@@ -38,6 +38,7 @@ public class PhysicalPanel : MonoBehaviour, IMainUIPanel
         else
         {
             BackPanel.gameObject.SetActive(Active);
+            OnAnimationComplete?.Invoke();
         }
     }
     private void Awake()

@@ -13,14 +13,13 @@ public class PlayerController : MonoBehaviour
 
     bool slowTime;
     /// <summary>
-    /// Stored inverted: setting HandDown true makes slowTime false, and the getter returns
-    /// slowTime.
+    /// Stored inverted: setting HandDown true makes slowTime false, and the getter inverts it back.
     /// </summary>
     public bool HandDown
     {
         get
         {
-            return slowTime;
+            return !slowTime;
         }
         set
         {

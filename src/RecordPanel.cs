@@ -20,13 +20,14 @@ public class RecordPanel : MonoBehaviour, IMainUIPanel
 
     private Vector3 originScal;
     /// <summary>
-    /// Unlike the other panels, asking for the current state does not invoke the callback, so
-    /// opening an already-open record panel leaves touch blocked.
+    /// Asking for the current state still invokes the callback, so opening an already-open record
+    /// panel gives touch back.
     /// </summary>
     public void SetActive(bool _active, TweenCallback OnAnimationComplete = null)
     {
         if (Active == _active)
         {
+            OnAnimationComplete?.Invoke();
             return;
         }
         Active = _active;
@@ -41,6 +42,7 @@ public class RecordPanel : MonoBehaviour, IMainUIPanel
         else
         {
             BackPanel.gameObject.SetActive(Active);
+            OnAnimationComplete?.Invoke();
         }
     }
     private void Awake()

@@ -43,6 +43,7 @@ public class RevivePanel : MonoBehaviour {
         }
         else {
             gameObject.SetActive(Active);
+            OnAnimationComplete?.Invoke();
         }
     }
 

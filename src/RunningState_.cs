@@ -414,7 +414,7 @@ public class RunningState : State
 
     public override void OnExitState()
     {
-        base.OnEnterState();
+        base.OnExitState();
         time = 0;
     }
 

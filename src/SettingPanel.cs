@@ -90,6 +90,7 @@ public class SettingPanel : MonoBehaviour, IMainUIPanel
     {
         if (Active == _active)
         {
+            OnAnimationComplete?.Invoke();
             return;
         }
         Active = _active;
@@ -102,6 +103,7 @@ public class SettingPanel : MonoBehaviour, IMainUIPanel
         else
         {
             BackPanel.gameObject.SetActive(Active);
+            OnAnimationComplete?.Invoke();
         }
     }
     private void Awake()

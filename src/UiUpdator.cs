@@ -405,7 +405,7 @@ public class UiUpdator : MonoBehaviour, IStageUpdator
             {
                 if (switchImage != null)
                 {
-                    Destroy(switchImage);
+                    Destroy(switchImage.gameObject);
                 }
             });
         }

@@ -91,6 +91,7 @@ public class UnitFactory
     private static UnitFactory _this;
 
     private List<int> UnitIDList;
+    private List<System.Xml.XmlNode> UnitNodeList;
     private System.Xml.XmlNodeList RootNode;
 
     public static UnitFactory GetInstance()
@@ -103,6 +104,7 @@ public class UnitFactory
     {
         //1 创建一个Xml文档
         UnitIDList = new List<int>();
+        UnitNodeList = new List<System.Xml.XmlNode>();
         System.Xml.XmlDocument xmlDoc = new System.Xml.XmlDocument();
         // A null resolver means no external resources are fetched while loading the XML.
         xmlDoc.XmlResolver = null;
@@ -125,9 +127,10 @@ public class UnitFactory
                 string strName = item.Name;
                 if (strName == "ID")
                 {
-                    // UnitIDList is filled in the same order as the root's child nodes, so an
-                    // index into it also selects that node in RootNode.
+                    // UnitNodeList keeps each ID's node at the same index, whatever other nodes
+                    // the root holds.
                     UnitIDList.Add(int.Parse(item.InnerText));
+                    UnitNodeList.Add(node);
                 }
             }
         }
@@ -148,7 +151,7 @@ public class UnitFactory
             }
         }
         if (num == -1) return null;
-        System.Xml.XmlNode node = RootNode.Item(num);
+        System.Xml.XmlNode node = UnitNodeList[num];
         PutUnitData(node, u);
         return u;
     }
@@ -171,7 +174,7 @@ public class UnitFactory
                     _unit.Type = (UnitType)int.Parse(item.InnerText);
                     break;
                 case "Speed":
-                    _unit.Speed = float.Parse(item.InnerText);
+                    _unit.Speed = float.Parse(item.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                     break;
                 case "Fuel":
                     _unit.Fuel = _unit.MaxFuel = int.Parse(item.InnerText);

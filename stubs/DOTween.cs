@@ -257,6 +257,15 @@ namespace DG.Tweening
             active.Clear();
         }
 
+        internal static void Kill(object target)
+        {
+            foreach (var t in active)
+            {
+                if (t.target == target)
+                    t.killed = true;
+            }
+        }
+
         internal static void Update(float dt)
         {
             foreach (var t in active.ToArray())
@@ -370,6 +379,12 @@ namespace DG.Tweening
                 offset = t >= 1 ? Vector3.zero : new Vector3(UnityEngine.Random.Range(-s, s), UnityEngine.Random.Range(-s, s), 0);
                 target.localPosition += offset;
             }).SetEase(Ease.Linear);
+        }
+
+        /// <summary>Stops the target's tweens where they are; their OnComplete does not run.</summary>
+        public static void DOKill(this Component target)
+        {
+            TweenRunner.Kill(target);
         }
 
         public static Tweener DOFade(this Graphic target, float endValue, float duration)

@@ -66,6 +66,14 @@ public class MenuTests
         Game.Run(0.5f);
         Assert.False(MainMenu.TouchBlocked(main));
         Assert.All(Scene.Get<List<IMainUIPanel>>(main, "_PanelList"), p => Assert.True(p.Active));
+        main.OnOpenRecordPanel();
+        Assert.False(MainMenu.TouchBlocked(main));
+        main.OnOpenSettingPanel();
+        Assert.False(MainMenu.TouchBlocked(main));
+        int closed = 0;
+        MainMenu.Panel<CoinPanel>(main).SetActive(false, () => closed++);
+        MainMenu.Panel<PhysicalPanel>(main).SetActive(false, () => closed++);
+        Assert.Equal(2, closed);
         main.OnClosePanel();
         Assert.All(Scene.Get<List<IMainUIPanel>>(main, "_PanelList"), p => Assert.False(p.Active));
 

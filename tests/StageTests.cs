@@ -70,6 +70,18 @@ public class StageTests
         var stage = StageScene.Running();
         Game.Run(0.5f);
         Assert.NotNull(GameObject.Find("AntiAirBomb(Clone)"));
+        var ship = GameObject.Find("Element39(Clone)").GetComponent<MapElement>();
+        ship.LaunchIt();
+        ship.LaunchIt();
+        Assert.Single(Scene.Get<List<State>>(ship, "UpdatingStates"), s => s._StateType == State.StateType.Running);
+        var shell = GameObject.Find("AntiAirBullet(Clone)").GetComponent<Anti_air_unit2>();
+        var marker = Scene.Get<GameObject>(shell, "TargetObj");
+        marker.tag = "Prewarning";
+        shell.SendMessage("OnTriggerEnter2D", marker.AddComponent<CircleCollider2D>());
+        shell.SendMessage("OnTriggerEnter2D", stage.Player.GetComponent<Collider2D>());
+        Vector3 blast = shell.transform.position;
+        Game.Run(0.5f);
+        Assert.Equal(AboutStage.MapElementBaseSpeed * 0.5f, Vector3.Distance(blast, shell.transform.position), 2);
         var planes = Scene.Get<List<MapElement>>(stage.Map, "EnemyPlaneInstances");
         var kamikazes = Scene.Get<List<MapElement>>(stage.Map, "KamikazeInstances");
         Assert.DoesNotContain(planes, p => p.ContainState(State.StateType.Running));
@@ -220,6 +232,8 @@ public class StageTests
         Assert.Equal(1, GameManager.TongJi.GetDestoryNum((int)ElementID.House));
         Assert.Equal(1, GameManager.TongJi.GetDestoryNum((int)ElementID.Factory));
         Assert.True(bomb == null);
+        factory.AddState(State.StateType.Destroyed);
+        Assert.Equal(1, GameManager.TongJi.GetDestoryNum((int)ElementID.Factory));
     }
 
     [Fact]
@@ -246,7 +260,12 @@ public class StageTests
         Assert.False(GameManager.Sound.IsVolume);
 
         stage.UI.UIOnContinue();
-        Game.Run(2.9f);
+        Game.Run(0.2f);
+        pause.SetPauseActive(true);
+        Game.Run(0.3f);
+        Assert.True(Scene.Get<GameObject>(pause, "PauseNode").activeSelf);
+        pause.SetPauseActive(false);
+        Game.Run(2.4f);
         Assert.Equal(StageState.OnPause, stage._StageState);
         Game.Run(0.3f);
         Assert.Equal(StageState.OnRunning, stage._StageState);

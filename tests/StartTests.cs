@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
+using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -27,6 +29,21 @@ public class StartTests
         Assert.Equal(ManagerStatus.Started, GameManager.Scene.Status);
         Assert.Equal(ManagerStatus.Started, GameManager.TongJi.Status);
         Assert.NotNull(GameManager.Config.avgConfigStream);
+
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            GameManager.Config.unitConfigStream = new MemoryStream(Encoding.UTF8.GetBytes("<Unit><!-- note --><Unit><ID>7</ID><Speed>1.5</Speed></Unit></Unit>"));
+            Unit unit = new UnitFactory().GetUnit(7);
+            Assert.Equal(7, unit.ID);
+            Assert.Equal(1.5f, unit.Speed);
+            Assert.Equal(0.05f, MapFactory.GetInstance().GetMapData(20).DataPairs[0].leftbottom.x);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 
     [Fact]

@@ -35,6 +35,7 @@ public class StoryTests
         Game.Run(1.1f);
         Assert.Equal("AVG", SceneManager.GetActiveScene().name);
         controller.onClick.Invoke();
+        controller.onClick.Invoke();
         Game.Run(1.1f);
 
         Assert.Equal("Main", SceneManager.GetActiveScene().name);
