@@ -26,58 +26,58 @@ public class EstimateNode : MonoBehaviour
         int s = 1;
         switch (_id)
         {
-            case 20:
+            case (int)ElementID.NormalPlane:
                 itemImgPath += "feiji1";
-                s = 40;
+                s = ElementScore.NormalPlane;
                 break;
-            case 21:
+            case (int)ElementID.ShenFengPlane:
                 itemImgPath += "plane_01";
-                s = 80;
+                s = ElementScore.ShenFengPlane;
                 break;
-            case 30:
+            case (int)ElementID.House:
                 itemImgPath += "minfang";
                 // This target's value is negative, so destroying 2 subtracts 100.
-                s = -50;
+                s = ElementScore.House;
                 break;
-            case 31:
+            case (int)ElementID.Factory:
                 itemImgPath += "gongchang";
-                s = 40;
+                s = ElementScore.Factory;
                 break;
-            case 32:
+            case (int)ElementID.MilitarBase:
                 itemImgPath += "junshijidi";
-                s = 80;
+                s = ElementScore.MilitarBase;
                 break;
-            case 33:
+            case (int)ElementID.FlakCannon:
                 itemImgPath += "fangkongpao";
-                s = 20;
+                s = ElementScore.FlakCannon;
                 break;
-            case 34:
+            case (int)ElementID.Jinja:
                 itemImgPath += "shengshe";
-                s = 20;
+                s = ElementScore.Jinja;
                 break;
-            case 35:
+            case (int)ElementID.RadarStation:
                 itemImgPath += "leidazhan";
-                s = 30;
+                s = ElementScore.RadarStation;
                 break;
-            case 36:
+            case (int)ElementID.ImperialPalace:
                 itemImgPath += "huanggong";
-                s = 500;
+                s = ElementScore.ImperialPalace;
                 break;
-            case 37:
+            case (int)ElementID.Hospital:
                 itemImgPath += "hospital";
-                s = 40;
+                s = ElementScore.Hospital;
                 break;
-            case 38:
+            case (int)ElementID.Ship:
                 itemImgPath += "ship";
-                s = 50;
+                s = ElementScore.Ship;
                 break;
-            case 39:
+            case (int)ElementID.WarShip:
                 itemImgPath += "war_ship";
-                s = 100;
+                s = ElementScore.WarShip;
                 break;
-            case 40:
+            case (int)ElementID.OilTank:
                 itemImgPath += "oil_tank";
-                s = 40;
+                s = ElementScore.OilTank;
                 break;
             default:
                 return false;

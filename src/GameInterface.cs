@@ -615,13 +615,13 @@ public class Tongji : MonoBehaviour,IGameInterface
         // Plane IDs other than 20 and 21 are counted but score nothing.
         switch (_nType)
         {
-            case 20:
-                Score += 40;
-                PlaneScore += 40;
+            case (int)ElementID.NormalPlane:
+                Score += ElementScore.NormalPlane;
+                PlaneScore += ElementScore.NormalPlane;
                 break;
-            case 21:
-                Score += 80;
-                PlaneScore += 80;
+            case (int)ElementID.ShenFengPlane:
+                Score += ElementScore.ShenFengPlane;
+                PlaneScore += ElementScore.ShenFengPlane;
                 break;
         }
 
@@ -640,52 +640,52 @@ public class Tongji : MonoBehaviour,IGameInterface
         // score nothing.
         switch (_nType)
         {
-            case 30:
-                Score += -50;
-                BuidlingScore += -50;
+            case (int)ElementID.House:
+                Score += ElementScore.House;
+                BuidlingScore += ElementScore.House;
                 break;
 
-            case 31:
-                Score += 40;
-                BuidlingScore += 40;
+            case (int)ElementID.Factory:
+                Score += ElementScore.Factory;
+                BuidlingScore += ElementScore.Factory;
                 break;
 
-            case 32:
-                Score += 80;
-                BuidlingScore += 80;
+            case (int)ElementID.MilitarBase:
+                Score += ElementScore.MilitarBase;
+                BuidlingScore += ElementScore.MilitarBase;
                 break;
 
-            case 33:
-                Score += 20;
-                BuidlingScore += 20;
+            case (int)ElementID.FlakCannon:
+                Score += ElementScore.FlakCannon;
+                BuidlingScore += ElementScore.FlakCannon;
                 break;
-            case 34:
-                Score += 20;
-                BuidlingScore += 20;
+            case (int)ElementID.Jinja:
+                Score += ElementScore.Jinja;
+                BuidlingScore += ElementScore.Jinja;
                 break;
-            case 35:
-                Score += 30;
-                BuidlingScore += 30;
+            case (int)ElementID.RadarStation:
+                Score += ElementScore.RadarStation;
+                BuidlingScore += ElementScore.RadarStation;
                 break;
-            case 36:
-                Score += 500;
-                BuidlingScore += 500;
+            case (int)ElementID.ImperialPalace:
+                Score += ElementScore.ImperialPalace;
+                BuidlingScore += ElementScore.ImperialPalace;
                 break;
-            case 37:
-                Score += 40;
-                BuidlingScore += 40;
+            case (int)ElementID.Hospital:
+                Score += ElementScore.Hospital;
+                BuidlingScore += ElementScore.Hospital;
                 break;
-            case 38:
-                Score += 50;
-                BuidlingScore += 50;
+            case (int)ElementID.Ship:
+                Score += ElementScore.Ship;
+                BuidlingScore += ElementScore.Ship;
                 break;
-            case 39:
-                Score += 100;
-                BuidlingScore += 100;
+            case (int)ElementID.WarShip:
+                Score += ElementScore.WarShip;
+                BuidlingScore += ElementScore.WarShip;
                 break;
-            case 40:
-                Score += 40;
-                BuidlingScore += 40;
+            case (int)ElementID.OilTank:
+                Score += ElementScore.OilTank;
+                BuidlingScore += ElementScore.OilTank;
                 break;
         }
     }
