@@ -69,7 +69,7 @@ public class CoinPanel : MonoBehaviour, IMainUIPanel
         }
         GameManager.AD.SetADCallback(()=> {
             // Runs when the ad reports its reward, granting 50 coins.
-            GameManager.Shop.GetCoins(50,0,false);
+            GameManager.Shop.GetCoins(ShopInfo.ADGetCoinNum,0,false);
         });        
         GameManager.AD.ShowRewardAd();
     }

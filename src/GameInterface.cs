@@ -338,7 +338,7 @@ public class ShopManager : MonoBehaviour,IGameInterface
             return false;
         }
         // The total after buying may reach 999 but not go over it.
-        if (record.nPhysical + getPhysicalNum > 999)
+        if (record.nPhysical + getPhysicalNum > ShopInfo.playerPhysical_Max)
         {
             if (mainUI != null)
                 MainUIManager.GetInterface().PlayFadingMessage(MainUIMessage.MSG_NoMorePhysical);

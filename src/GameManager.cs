@@ -35,7 +35,7 @@ public class GameManager : MonoBehaviour
 
     const int targetFPS = 120;      //期望帧数
     private float time;     //距离上次刷新的时间
-    public int PhysicalTime = 60;
+    public int PhysicalTime = GlobalData.RefPhysicalTime;
     private float time_s;   //距离上次检测体力状况的时间
 
     //载入进度信息和总管理器个数
@@ -169,7 +169,7 @@ public class GameManager : MonoBehaviour
                     {
                         title.FreshPlayerInfo();
                     }
-                    PhysicalTime = 60;
+                    PhysicalTime = GlobalData.RefPhysicalTime;
                 }
             }
             time = 0;
@@ -256,7 +256,7 @@ public class GameManager : MonoBehaviour
     private void AddTimestamp()
     {
         Record.PlayerRecord.RecordTime = DateTime.Now;
-        Record.PlayerRecord.RecoverPhysicalTime = (60- PhysicalTime);
+        Record.PlayerRecord.RecoverPhysicalTime = (GlobalData.RefPhysicalTime- PhysicalTime);
     }
 
     //开始恢复体力
@@ -275,14 +275,14 @@ public class GameManager : MonoBehaviour
     public void CheckPhysical(bool resettingTime)
     {
         //体力不满，且未开启倒计时
-        if (Record.PlayerRecord.nPhysical < 60)
+        if (Record.PlayerRecord.nPhysical < ShopInfo.Physical_Max)
         {
             if (isRecoverPhysical)
                 return;
             //判断是否应重置倒计时
             if(resettingTime)
             {
-                PhysicalTime = 60;
+                PhysicalTime = GlobalData.RefPhysicalTime;
             }
             StartRecoverPhysicalHandle?.Invoke();
         }

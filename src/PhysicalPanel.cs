@@ -53,7 +53,7 @@ public class PhysicalPanel : MonoBehaviour, IMainUIPanel
 
         // The price label is set here and must match the 100 coins charged in
         // BuyPhysicalWithCoins.
-        Btn_CoinsBuy.GetComponentInChildren<Text>().text = 100.ToString();
+        Btn_CoinsBuy.GetComponentInChildren<Text>().text = ShopInfo.GetPhysicalNeedCoins.ToString();
         Btn_CoinsBuy.onClick.AddListener(BuyPhysicalWithCoins);
         Btn_ADBuy.onClick.AddListener(BuyPhysicalWithAD);
 
@@ -63,7 +63,7 @@ public class PhysicalPanel : MonoBehaviour, IMainUIPanel
     private void BuyPhysicalWithCoins()
     {
         // Buys 10 stamina for 100 coins.
-        GameManager.Shop.GetPhysical(100, 10,true);
+        GameManager.Shop.GetPhysical(ShopInfo.GetPhysicalNeedCoins, ShopInfo.CoinsGetPhysicalNum,true);
     }
     private void BuyPhysicalWithAD()
     {
@@ -74,7 +74,7 @@ public class PhysicalPanel : MonoBehaviour, IMainUIPanel
         }
         GameManager.AD.SetADCallback(() => {
             // An ad gives the same 10 stamina for no coins.
-            GameManager.Shop.GetPhysical(0, 10,false);
+            GameManager.Shop.GetPhysical(0, ShopInfo.ADGetPhysicalNum,false);
         });
         GameManager.AD.ShowRewardAd();
     }

@@ -115,27 +115,27 @@ public class RecordManager : MonoBehaviour, IGameInterface
         int second = (int)interval.TotalSeconds;
         if (second < 0)
         {
-            GameManager.GetInstance().PhysicalTime = 60;
+            GameManager.GetInstance().PhysicalTime = GlobalData.RefPhysicalTime;
             return;
         }
         //增加体力
-        if (_playerRecord.nPhysical < 60)
+        if (_playerRecord.nPhysical < ShopInfo.Physical_Max)
         {
-            int num = (60 - _playerRecord.nPhysical) * 60 - recoverTime - second;
+            int num = (ShopInfo.Physical_Max - _playerRecord.nPhysical) * GlobalData.RefPhysicalTime - recoverTime - second;
             if (num <= 0)
             {
                 //增加最大体力
-                _playerRecord.nPhysical =60;
+                _playerRecord.nPhysical =ShopInfo.Physical_Max;
                 //体力值回60
             }
             else
             {
-                int addVaule = (int)Math.Ceiling(Convert.ToDouble(num) / Convert.ToDouble(60));
+                int addVaule = (int)Math.Ceiling((double)num / GlobalData.RefPhysicalTime);
             //按秒计算，恢复后的体力值为 上限-体力偏离上限值
-            _playerRecord.nPhysical = 60 - addVaule;
+            _playerRecord.nPhysical = ShopInfo.Physical_Max - addVaule;
 
             //下次增体力剩余时间
-            GameManager.GetInstance().PhysicalTime = num % 60 == 0 ? 60 : num % 60;
+            GameManager.GetInstance().PhysicalTime = num % GlobalData.RefPhysicalTime == 0 ? GlobalData.RefPhysicalTime : num % GlobalData.RefPhysicalTime;
             }
             
             GameManager.GetInstance().CheckPhysical(false);
@@ -175,9 +175,9 @@ public class RecordManager : MonoBehaviour, IGameInterface
     public void ChangePhysical(int physicalNum)
     {
         _playerRecord.nPhysical += physicalNum;
-        if (_playerRecord.nPhysical > 60)
+        if (_playerRecord.nPhysical > ShopInfo.Physical_Max)
         {
-            _playerRecord.nPhysical = 60;
+            _playerRecord.nPhysical = ShopInfo.Physical_Max;
         }
         else if (_playerRecord.nPhysical < 0)
         {
@@ -203,9 +203,9 @@ public class RecordManager : MonoBehaviour, IGameInterface
     {
         _playerRecord.nCoins += CoinsNum;
 
-        if (_playerRecord.nCoins > 999999)
+        if (_playerRecord.nCoins > ShopInfo.playerCoins_Max)
         {
-            _playerRecord.nCoins = 999999;
+            _playerRecord.nCoins = ShopInfo.playerCoins_Max;
         }
         else if (_playerRecord.nCoins < 0)
         {

@@ -32,10 +32,10 @@ public class RevivePanel : MonoBehaviour {
         Active = _active;
         if (Active) {
             // Price is fixed at 100 coins and shown in red when the player cannot afford it.
-            if (GameManager.Record.PlayerRecord.nCoins < 100)
-                Btn_CoinsBuy.GetComponentInChildren<Text>().text = "<color=red>" + 100 + "</color>";
+            if (GameManager.Record.PlayerRecord.nCoins < ShopInfo.CoinsGetReviveNum)
+                Btn_CoinsBuy.GetComponentInChildren<Text>().text = "<color=red>" + ShopInfo.CoinsGetReviveNum + "</color>";
             else
-                Btn_CoinsBuy.GetComponentInChildren<Text>().text = 100 + "";
+                Btn_CoinsBuy.GetComponentInChildren<Text>().text = ShopInfo.CoinsGetReviveNum + "";
             gameObject.SetActive(Active);
             // Pops in from 0.7 scale to 1 over 0.2 s; hiding is instant, with no tween.
             transform.localScale = originScal;
@@ -69,8 +69,8 @@ public class RevivePanel : MonoBehaviour {
     /// </summary>
     void ReviveWithCoins() {
         // Below 100 coins the click does nothing and the panel stays open.
-        if (GameManager.Record.PlayerRecord.nCoins >= 100) {
-            GameManager.Shop.GetCoins(-100, 100, true);
+        if (GameManager.Record.PlayerRecord.nCoins >= ShopInfo.CoinsGetReviveNum) {
+            GameManager.Shop.GetCoins(-ShopInfo.CoinsGetReviveNum, ShopInfo.CoinsGetReviveNum, true);
             playerUpdator.Revive(true);
             SetActive(false);
         }

@@ -120,20 +120,20 @@ public class TitleUI : MonoBehaviour, IUIInterface
     //刷新体力显示
     private void FreshPhysical()
     {
-        PhysicalText.text = GameManager.Record.PlayerRecord.nPhysical.ToString()+"/"+60.ToString();
+        PhysicalText.text = GameManager.Record.PlayerRecord.nPhysical.ToString()+"/"+ShopInfo.Physical_Max.ToString();
     }
 
     private void StartGame()
     {
-        if (GameManager.Record.PlayerRecord.nPhysical < 3)//体力不足
+        if (GameManager.Record.PlayerRecord.nPhysical < GlobalData.PlayGameNeedPhysical)//体力不足
         {
             MainUIManager.GetInterface().PlayFadingMessage(MainUIMessage.MSG_NeedPhysical);
             return;
         }
         //正常游戏载入
         GameManager.Sound.PlaySound(SoundID.Sd_Btn0);
-        GameManager.Record.ChangePhysical(-3);
-        MainUIManager.GetInterface().PlayFadingCoins(FadingCoinsType.Physical, "-" + 3, 
+        GameManager.Record.ChangePhysical(-GlobalData.PlayGameNeedPhysical);
+        MainUIManager.GetInterface().PlayFadingCoins(FadingCoinsType.Physical, "-" + GlobalData.PlayGameNeedPhysical, 
             new Action(MainUIManager.GetInterface().DisableTouch), new Action(PlayFlyAnimation));
     }
     private void PlayFlyAnimation()
