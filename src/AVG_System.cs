@@ -50,7 +50,7 @@ public class AVG_System : MonoBehaviour
         {
             // The first background also goes on the visible image, so ShowUnit's first cross-fade
             // starts from the same picture instead of an empty one.
-            BkImages[0].sprite = Resources.Load<Sprite>("Images/AVG/" + AvgUnits[0].BK);
+            BkImages[0].sprite = Resources.Load<Sprite>(PathData.Avg + AvgUnits[0].BK);
         }
         ShowUnit();
         PlayAVGMusic();
@@ -147,7 +147,7 @@ public class AVG_System : MonoBehaviour
         {
             // With CurImg 0, the sprite loads into image 1, image 0 fades out, image 1 fades in,
             // and CurImg becomes 1 at once, so a click during the fade starts from image 1.
-            BkImages[CurImg != 0 ? 0 : 1].sprite = Resources.Load<Sprite>("Images/AVG/" + AvgUnits[0].BK);
+            BkImages[CurImg != 0 ? 0 : 1].sprite = Resources.Load<Sprite>(PathData.Avg + AvgUnits[0].BK);
             BkImages[CurImg].DOFade(0, 1);
             CurImg = CurImg != 0 ? 0 : 1;
             BkImages[CurImg].DOFade(1, 1);

@@ -13,7 +13,7 @@ public class EstimateNode : MonoBehaviour
     private void Awake()
     {
         // InitNode appends a file name to this path, so each node is initialised once.
-        itemImgPath = "Images/Estimate/ItemImg/";
+        itemImgPath = PathData.EstimateItems;
         num = 0;
         score = 0;
     }

@@ -35,7 +35,7 @@ public class SceneLoader : MonoBehaviour,IGameInterface
     {
         // LoadScene finishes on a later frame, so the handler subscribed just after this call
         // still receives this load's sceneLoaded callback.
-        UnityEngine.SceneManagement.SceneManager.LoadScene("Main");
+        UnityEngine.SceneManagement.SceneManager.LoadScene(SceneName.MainUI);
         if (firstLoad)
             UnityEngine.SceneManagement.SceneManager.sceneLoaded += firstLoadedMainScene;
         else
@@ -45,7 +45,7 @@ public class SceneLoader : MonoBehaviour,IGameInterface
     {
         // The event fires only if Main is the active scene, but the handler unsubscribes either
         // way.
-        if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Main")
+        if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == SceneName.MainUI)
         {
             LoadMainSceneAction?.Invoke(true);
         }
@@ -56,7 +56,7 @@ public class SceneLoader : MonoBehaviour,IGameInterface
     /// </summary>
     private void ReLoadedMainScene(UnityEngine.SceneManagement.Scene scene, UnityEngine.SceneManagement.LoadSceneMode sceneMode)
     {
-        if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Main")
+        if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == SceneName.MainUI)
         {
             LoadMainSceneAction?.Invoke(false);
         }
@@ -69,7 +69,7 @@ public class SceneLoader : MonoBehaviour,IGameInterface
     {
         //進入關卡的時候先把data記錄下來
         GameManager.Record.SaveRecord();
-        UnityEngine.SceneManagement.SceneManager.LoadScene("Stage");
+        UnityEngine.SceneManagement.SceneManager.LoadScene(SceneName.Stage);
         UnityEngine.SceneManagement.SceneManager.sceneLoaded += StageLoaded;
 
     }
@@ -84,7 +84,7 @@ public class SceneLoader : MonoBehaviour,IGameInterface
         // afterwards.
         NextAVGID = _avgID;
         avgNextScene = _avgNextScene;
-        UnityEngine.SceneManagement.SceneManager.LoadScene("AVG");
+        UnityEngine.SceneManagement.SceneManager.LoadScene(SceneName.AVG);
         UnityEngine.SceneManagement.SceneManager.sceneLoaded += AvgLoaded;
     }
     private void AvgLoaded(UnityEngine.SceneManagement.Scene scene, UnityEngine.SceneManagement.LoadSceneMode sceneMode)
@@ -98,7 +98,7 @@ public class SceneLoader : MonoBehaviour,IGameInterface
         // Any name other than these three loads nothing.
         switch (avgNextScene)
         {
-            case "Main":
+            case SceneName.MainUI:
                 // Only the GameStart AVG counts as the first arrival at Main. Every other route
                 // reports a reload, which the Main listeners receive as false.
                 if (NextAVGID == AVGID.GameStart)
@@ -106,17 +106,17 @@ public class SceneLoader : MonoBehaviour,IGameInterface
                 else
                     LoadMainScene(false);
                 break;
-            case "Stage":
+            case SceneName.Stage:
                 LoadStageScene();
                 break;
-            case "FinalEstimate":
+            case SceneName.Estimate:
                 LoadFinalEstimateScene();
                 break;
         }
     }
     public void LoadFinalEstimateScene()
     {
-        UnityEngine.SceneManagement.SceneManager.LoadScene("FinalEstimate");
+        UnityEngine.SceneManagement.SceneManager.LoadScene(SceneName.Estimate);
         UnityEngine.SceneManagement.SceneManager.sceneLoaded += FinalEstimateLoaded;
     }
     private void FinalEstimateLoaded(UnityEngine.SceneManagement.Scene scene, UnityEngine.SceneManagement.LoadSceneMode sceneMode)
@@ -489,7 +489,7 @@ public class StartUpController : MonoBehaviour
         // always goes through the GameStart AVG, which returns to Main as a first load.
         SwitchImage.DOFade(1, 0.3f).SetEase(Ease.OutCubic).OnComplete(() =>
         {
-            GameManager.Scene.LoadAvgScene(AVGID.GameStart, "Main");
+            GameManager.Scene.LoadAvgScene(AVGID.GameStart, SceneName.MainUI);
         });
     }
     private void OnStartGame()

@@ -14,7 +14,7 @@ public class RecordNode : MonoBehaviour
     {
         // The rank number picks the badge sprite by file name, so each rank shown needs a matching
         // image in that folder.
-        rankingImg.sprite = Resources.Load<Sprite>("Images/UI/TileUI/RecordPanel/"+ranking);
+        rankingImg.sprite = Resources.Load<Sprite>(PathData.RecordPanel+ranking);
         scoreText.text = record.Score.ToString();
         timeText.text = record.Time.ToString();
         return this;

@@ -267,7 +267,7 @@ public class UiUpdator : MonoBehaviour, IStageUpdator
         // The 2 second delay holds the final battle frame on screen before the fade-out starts.
         yield return new WaitForSeconds(2f);
 
-        PlaySwitchAnimation(false, avgid, "FinalEstimate");
+        PlaySwitchAnimation(false, avgid, SceneName.Estimate);
     }
 
     private void UIOnPrepare()
