@@ -61,11 +61,9 @@ public class Anti_air_unit2 : MonoBehaviour
 
         if (deltaT >= unitTime)
         {
-            float scale = 0f;
-
             // Moves halfway toward 1.5 each step, e.g. 1 becomes 1.25 and then 1.375, so the scale
             // approaches 1.5 but never reaches it.
-            scale = Mathf.Lerp(transform.localScale.x, 1.5f, .5f);
+            float scale = Mathf.Lerp(transform.localScale.x, 1.5f, .5f);
 
             transform.localScale = new Vector3(scale, scale, 1);
 

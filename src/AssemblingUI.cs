@@ -144,7 +144,7 @@ public class AssemblingUI : MonoBehaviour,IUIInterface
         // maxBurden must be above zero, or the ratio becomes infinite or NaN. Example: 30 of 60
         // with a 200-wide area gives pos 100, and the slider moves to -100, halfway back from
         // full.
-        float pro = (float)allWeight / (float)maxBurden;
+        float pro = (float)allWeight / maxBurden;
         float pos = pro *sliderwigth;
         ResidualSlider.transform.DOLocalMoveX(pos-sliderwigth,0.2f);
         Residualload.text = allWeight.ToString() + "/" + maxBurden.ToString();

@@ -103,13 +103,12 @@ public class GameOverPanel : MonoBehaviour
                 // so the reward cannot be claimed twice.
                 GameManager.AD.SetADCallback(() =>
                 {
-                    int coinsCount = GameManager.TongJi.GetCoinsResult();
                     GameManager.Record.ChangeCoins(GameManager.TongJi.GetCoinsResult());
                     PalyADButton.gameObject.SetActive(false);
 
                     // Redraws the coin digits with the doubled amount, e.g. a result of 45 shows
                     // as "90", one sprite per digit.
-                    coinsCount = GameManager.TongJi.GetCoinsResult() * 2;
+                    int coinsCount = GameManager.TongJi.GetCoinsResult() * 2;
                     string cStr = coinsCount.ToString();
                     for (int i = 0; i < NumberTransform.childCount; i++)
                     {
@@ -178,8 +177,7 @@ public class GameOverPanel : MonoBehaviour
         // Falls back to this run's score when no record has been saved yet.
         scoreMax = GameManager.TongJi.GetScoreResult();
 
-        SortedSet<Record> records;
-        records = GameManager.Record.PlayerRecord.Records;
+        SortedSet<Record> records = GameManager.Record.PlayerRecord.Records;
         if (records.Count != 0)
         {
             // Takes the first element of the sorted set as the best score, which holds only while
@@ -325,7 +323,7 @@ public class GameOverPanel : MonoBehaviour
     {
         // TileSprite needs at least two entries: index 0 is the crash title, index 1 is used for
         // every other ending.
-        if ((GameManager.Scene.NextAVGID == AVGID.PlaneCrash))
+        if (GameManager.Scene.NextAVGID == AVGID.PlaneCrash)
         {
             TileImage.sprite = TileSprite[0];
         }

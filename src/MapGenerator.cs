@@ -300,8 +300,7 @@ public class MapGenerator : MonoBehaviour , IStageUpdator
             // Default for any BKIdx outside 0 to 3.
             var zoneList = Seashore.DataPairs;
 
-            var tempType = RunningMaps[i].BKIdx;
-            switch (tempType)
+            switch (RunningMaps[i].BKIdx)
             {
                 case 0:
                     zoneList = Seashore.DataPairs;
@@ -344,8 +343,7 @@ public class MapGenerator : MonoBehaviour , IStageUpdator
         {
             case StageMsg.MSG_EraseTheMap:
                 {
-                    var tempMap = RunningMaps[0].BKIdx;
-                    switch (tempMap)
+                    switch (RunningMaps[0].BKIdx)
                     {
                         // Coast is followed by the second city map (BKIdx 2), and the first city
                         // by the country map, which also opens a dialog; erasing a map with BKIdx
@@ -420,7 +418,7 @@ public class MapGenerator : MonoBehaviour , IStageUpdator
                 // Spawned 2 units above the top border at z −5, which draws them in front of map
                 // props, whose z starts at 10.
                 var tempMapElement = GameObject.Instantiate(EnemyPlanePrefabs[0],
-                    new Vector3(tempX, border.topBorder + 2f, (-1) * 5),
+                    new Vector3(tempX, border.topBorder + 2f, -5),
                     Quaternion.Euler(new Vector3(0, 0, 0)));
 
                 tempMapElement.Reset(0);
@@ -520,8 +518,7 @@ public class MapGenerator : MonoBehaviour , IStageUpdator
                         // Arguments pass in the order (lie, hang, i, j), which CreateZoneObj
                         // receives as (hang, lie, curHang, curLie). Lights are not marked in the
                         // grid, because isCheck is false.
-                        GameObject tempLight = CreateZoneObj(_zone, lie, hang, i, j, lightRes, buildingList, _targetmap, curZ,false).gameObject;
-                        tempLight.transform.position = new Vector3(tempLight.transform.position.x, tempLight.transform.position.y, tempLight.transform.position.z);
+                        CreateZoneObj(_zone, lie, hang, i, j, lightRes, buildingList, _targetmap, curZ,false);
                         continue;
                     }
                 }
@@ -529,8 +526,7 @@ public class MapGenerator : MonoBehaviour , IStageUpdator
                 {
                     if((j+1)%9==0 || j==0)
                     {
-                        GameObject tempLight = CreateZoneObj(_zone, lie, hang, i, j, lightRes, buildingList, _targetmap, curZ, false).gameObject;
-                        tempLight.transform.position = new Vector3(tempLight.transform.position.x, tempLight.transform.position.y, tempLight.transform.position.z);
+                        CreateZoneObj(_zone, lie, hang, i, j, lightRes, buildingList, _targetmap, curZ, false);
                         continue;
                     }
                 }
@@ -646,9 +642,8 @@ public class MapGenerator : MonoBehaviour , IStageUpdator
         float offset = (isCheck == true ? UnityEngine.Random.Range(0f, 0.25f) : 0f);
         float tempX = _targetmap.gameObject.transform.position.x + offset + (pos.x - 0.5f) * _targetmap.GetComponent<SpriteRenderer>().bounds.extents.x * 2;
         float tempY = _targetmap.gameObject.transform.position.y + (pos.y - 0.5f) * _targetmap.GetComponent<SpriteRenderer>().bounds.extents.y * 2;
-        float tempZ = curZ;
         var tempMapElement = GameObject.Instantiate(_target,
-            new Vector3(tempX, tempY, tempZ),
+            new Vector3(tempX, tempY, curZ),
             Quaternion.identity);
         {
             tempMapElement.LaunchIt();

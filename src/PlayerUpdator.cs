@@ -464,9 +464,9 @@ public class PlayerUpdator :MapElement,IStageUpdator
 
         UnitBulletData = StageManager.GetInstance().GetBullet(ThisUnit.Bullet);
 
-        State runState = new RunningState(this.gameObject);
+        RunningState runState = new RunningState(this.gameObject);
 
-        State fireState = new FireState(this.gameObject);
+        FireState fireState = new FireState(this.gameObject);
 
         State throwState = new ThrowState(this.gameObject);
 
@@ -476,9 +476,9 @@ public class PlayerUpdator :MapElement,IStageUpdator
 
         State rotateFire = new RotateFireState(this.gameObject);
 
-        ((RunningState)runState).runningMode = RunningMode.Player;
+        runState.runningMode = RunningMode.Player;
 
-        ((FireState)fireState).fireMode = FireMode.Player;
+        fireState.fireMode = FireMode.Player;
 
         //为类本身添加状态列表
         StateList = new List<State>()

@@ -7,9 +7,6 @@ public class RecordComparer:Comparer<Record>
     {
         public override int Compare(Record x,Record y)
         {
-            // Same reference, or both null, is equal without touching members.
-            if ((object)x == (object)y)
-                return 0;
             // Higher score sorts first; ties go to the later time, because the whole comparison is
             // negated.
             int result = Comparer<int>.Default.Compare(x.Score, y.Score);

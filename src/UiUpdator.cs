@@ -138,7 +138,7 @@ public class UiUpdator : MonoBehaviour, IStageUpdator
         // spawned. A TankNum of 0 or 1 spawns none.
         for (int i = 0; i < tankNum - 1; i++)
         {
-            Image g = Instantiate(fuelLanPerfabs, fuelLanNode);
+            Instantiate(fuelLanPerfabs, fuelLanNode);
         }
         fuelImage.sprite = fuelSpriteList[0];
     }
