@@ -168,17 +168,16 @@ public class AVG_System : MonoBehaviour
     {
         for (int i = 0; i < RootNode.Count; i++)
         {
-            XmlNode xNode1 = RootNode.Item(i);
+            XmlNode avgNode = RootNode.Item(i);
             // A non-matching ID breaks out of that entry only. Every matching entry appends its
             // units in document order.
-            foreach (XmlNode xNode2 in xNode1)
+            foreach (XmlNode child in avgNode)
             {
-                string name2 = xNode2.Name;
-                if (name2 == "ID")
+                if (child.Name == "ID")
                 {
-                    if (int.Parse(xNode2.InnerText) != (int)GameManager.Scene.NextAVGID)
+                    if (int.Parse(child.InnerText) != (int)GameManager.Scene.NextAVGID)
                         break;
-                    GetUnits(xNode1);
+                    GetUnits(avgNode);
                 }
             }
         }
@@ -186,29 +185,29 @@ public class AVG_System : MonoBehaviour
 
     private void GetUnits(XmlNode node)
     {
-        foreach (XmlNode xNode2 in node)
+        foreach (XmlNode unitNode in node)
         {
-            if (xNode2.Name == "Unit")
+            if (unitNode.Name == "Unit")
             {
                 AvgUnit u = new AvgUnit();
-                foreach (XmlNode xNode3 in xNode2)
+                foreach (XmlNode field in unitNode)
                 {
-                    switch (xNode3.Name)
+                    switch (field.Name)
                     {
                         case "Type":
-                            u.Type = int.Parse(xNode3.InnerText);
+                            u.Type = int.Parse(field.InnerText);
                             break;
                         case "Content":
-                            u.Content = xNode3.InnerText;
+                            u.Content = field.InnerText;
                             break;
                         case "Person":
                             // Person must be 0 or 1, the only keys in Head and Name. Any other
                             // value throws.
-                            u.HeadImg = Head[int.Parse(xNode3.InnerText)];
-                            u.Name = Name[int.Parse(xNode3.InnerText)];
+                            u.HeadImg = Head[int.Parse(field.InnerText)];
+                            u.Name = Name[int.Parse(field.InnerText)];
                             break;
                         case "BkImages":
-                            u.BK = xNode3.InnerText;
+                            u.BK = field.InnerText;
                             break;
                     }
                 }

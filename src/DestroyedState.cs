@@ -92,9 +92,9 @@ public class DestroyedState : State
             OnExitState();
             return;
         }
-        foreach (var kvp in _element.MicroColliders)
+        foreach (var microCollider in _element.MicroColliders)
         {
-            _element.CreateFire(kvp);
+            _element.CreateFire(microCollider);
         }
 
         if (_element.MicroColliders.Count == 4)

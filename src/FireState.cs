@@ -63,9 +63,9 @@ public class FireState : State
                         bulletPosList.Add(bulletpos[4]);
                         break;
                     case 5:
-                        foreach (var kvp in bulletpos)
+                        foreach (var pos in bulletpos)
                         {
-                            bulletPosList.Add(kvp);
+                            bulletPosList.Add(pos);
                         }
                         break;
                 }
@@ -146,10 +146,10 @@ public class FireState : State
         {
 
 
-            foreach (var kvp in bulletPosList)
+            foreach (var offset in bulletPosList)
             {
                 GameObject go = element.CreateObj(element.UnitBulletData.gameObject);
-                go.transform.position = new Vector3(StateOwner.transform.position.x + kvp,
+                go.transform.position = new Vector3(StateOwner.transform.position.x + offset,
                     StateOwner.transform.position.y,
                     StateOwner.transform.position.z);
             }

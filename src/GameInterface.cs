@@ -590,16 +590,16 @@ public class Tongji : MonoBehaviour,IGameInterface
     {
         // Returns -1 for an ID never destroyed. If an ID is in both maps, the building count wins
         // because it is read last.
-        int myReturn = -1;
+        int count = -1;
         if (DestroyedPlane.ContainsKey(_elementID))
         {
-            myReturn = DestroyedPlane[_elementID];
+            count = DestroyedPlane[_elementID];
         }
         if (DestroyedBuilding.ContainsKey(_elementID))
         {
-            myReturn = DestroyedBuilding[_elementID];
+            count = DestroyedBuilding[_elementID];
         }
-        return myReturn;
+        return count;
     }
 
     public void AddDestroyedPlane(int _nType)

@@ -511,30 +511,30 @@ public class MapElement : MonoBehaviour
     //最後在周圍產生2～5個，FirePrefab
     public void CreateFire(GameObject obj = null)
     {
-        Vector3 vector3 = Vector3.zero;
+        Vector3 center = Vector3.zero;
 
         Vector3 ran = new Vector3(Random.Range(-.5f, .5f), Random.Range(-.5f, .5f), 0);
 
         if (obj == null)
         {
-            vector3 = gameObject.transform.position + ran;
+            center = gameObject.transform.position + ran;
         }
         else
         {
-            vector3 = obj.transform.position + ran;
+            center = obj.transform.position + ran;
         }
 
         //生成一個爆炸
-        Instantiate(StageManager.GetInstance().BuildingBooooom, vector3, Quaternion.identity);
+        Instantiate(StageManager.GetInstance().BuildingBooooom, center, Quaternion.identity);
 
         //然後生成火焰
-        int _num = Random.Range(2, 6);
+        int fireNum = Random.Range(2, 6);
 
-        for(int i = 0; i < _num; ++i)
+        for(int i = 0; i < fireNum; ++i)
         {
             ran.x = Random.Range(-.75f, .75f);
             ran.y = Random.Range(-.5f, .5f);
-            Instantiate(StageManager.GetInstance().FirePrefab, vector3 + ran, Quaternion.identity);
+            Instantiate(StageManager.GetInstance().FirePrefab, center + ran, Quaternion.identity);
         }
     }
 }

@@ -169,9 +169,9 @@ public class MapGenerator : MonoBehaviour , IStageUpdator
             }
         }
 
-        foreach (var kvp in EnemyInvisblePlane)
+        foreach (var plane in EnemyInvisblePlane)
         {
-            kvp.LaunchIt();
+            plane.LaunchIt();
         }
 
 
@@ -189,9 +189,9 @@ public class MapGenerator : MonoBehaviour , IStageUpdator
             }
         }
 
-        foreach (var kvp in KamikazeInvisible)
+        foreach (var plane in KamikazeInvisible)
         {
-            kvp.LaunchIt();
+            plane.LaunchIt();
         }
     }
 
@@ -487,12 +487,12 @@ public class MapGenerator : MonoBehaviour , IStageUpdator
         List<List<int>> buildingList = new List<List<int>>();
         for (int i = 0; i < lie; i++)
         {
-            List<int> obj = new List<int>();
+            List<int> row = new List<int>();
             for (int j = 0; j < hang; j++)
             {
-                obj.Add(1);
+                row.Add(1);
             }
-            buildingList.Add(obj);
+            buildingList.Add(row);
         }
         // Each placed object gets a depth 0.1 greater than the last, so later rows are drawn
         // further back.
@@ -608,19 +608,19 @@ public class MapGenerator : MonoBehaviour , IStageUpdator
                     continue;
                 }
 
-                bool flag = true;
+                bool free = true;
                 // Only the first row of the footprint is checked for occupancy, while
                 // CreateZoneObj marks the full TrueArea, so rows further down may overlap.
                 for (int k = 0; k < imageSize.x; k++)
                 {
                     if (buildingList[i][j + k] == 0)
                     {
-                        flag = false;
+                        free = false;
                         break;
                     }
                 }
 
-                if (flag)
+                if (free)
                 {
                     CreateZoneObj(_zone, lie, hang, i, j, target, buildingList, _targetmap, curZ);
                 }

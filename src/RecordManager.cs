@@ -121,8 +121,8 @@ public class RecordManager : MonoBehaviour, IGameInterface
         //增加体力
         if (_playerRecord.nPhysical < ShopInfo.Physical_Max)
         {
-            int num = (ShopInfo.Physical_Max - _playerRecord.nPhysical) * GlobalData.RefPhysicalTime - recoverTime - second;
-            if (num <= 0)
+            int remainingSeconds = (ShopInfo.Physical_Max - _playerRecord.nPhysical) * GlobalData.RefPhysicalTime - recoverTime - second;
+            if (remainingSeconds <= 0)
             {
                 //增加最大体力
                 _playerRecord.nPhysical =ShopInfo.Physical_Max;
@@ -130,12 +130,12 @@ public class RecordManager : MonoBehaviour, IGameInterface
             }
             else
             {
-                int addVaule = (int)Math.Ceiling((double)num / GlobalData.RefPhysicalTime);
+                int addVaule = (int)Math.Ceiling((double)remainingSeconds / GlobalData.RefPhysicalTime);
             //按秒计算，恢复后的体力值为 上限-体力偏离上限值
             _playerRecord.nPhysical = ShopInfo.Physical_Max - addVaule;
 
             //下次增体力剩余时间
-            GameManager.GetInstance().PhysicalTime = num % GlobalData.RefPhysicalTime == 0 ? GlobalData.RefPhysicalTime : num % GlobalData.RefPhysicalTime;
+            GameManager.GetInstance().PhysicalTime = remainingSeconds % GlobalData.RefPhysicalTime == 0 ? GlobalData.RefPhysicalTime : remainingSeconds % GlobalData.RefPhysicalTime;
             }
             
             GameManager.GetInstance().CheckPhysical(false);

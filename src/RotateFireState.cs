@@ -184,12 +184,12 @@ public class RotateFireState : State
             float angle = RotateToTheTarget(dirToTarget, true,0);
             if(time >= attackRate)
             {
-                var temp = Owner.CreateObj(Owner.playerRotateBullet);
-                temp.transform.position = new Vector3
+                var bullet = Owner.CreateObj(Owner.playerRotateBullet);
+                bullet.transform.position = new Vector3
                     (StateOwner.transform.position.x, 
                     StateOwner.transform.position.y - 0.213f,
                     StateOwner.transform.position.z);
-                temp.transform.Rotate(0, 0, angle);
+                bullet.transform.Rotate(0, 0, angle);
                 time = 0;
             }
         }
@@ -207,11 +207,11 @@ public class RotateFireState : State
         Bomb.transform.position = pos;
         // Bomb fuse equals the burst cycle, truncated to whole seconds.
         Bomb.GetComponent<Anti_AirBomb>().SetTime((int)delayedTargetTime);
-        var temp = Owner.CreateObj(Owner.Anti_AirBullet); 
-        temp.transform.position = Owner.transform.position;
+        var bullet = Owner.CreateObj(Owner.Anti_AirBullet); 
+        bullet.transform.position = Owner.transform.position;
         // Bullet sprite faces opposite to the gun, hence the extra 180 degrees.
-        temp.transform.Rotate(0, 0, angle+180);
-        temp.GetComponent<Anti_air_unit2>().SetTarget(Bomb);
+        bullet.transform.Rotate(0, 0, angle+180);
+        bullet.GetComponent<Anti_air_unit2>().SetTarget(Bomb);
         Owner.GetComponentInChildren<RotateGun>().SetAnimation(true);
     }
 }

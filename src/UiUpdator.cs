@@ -485,19 +485,19 @@ public class UiUpdator : MonoBehaviour, IStageUpdator
     {
         // The marker is inset by 1 unit from the stage border so it stays visible on screen.
         Vector3 v = new Vector3(isLeft ? StageManager.Border.leftBorder + 1 : StageManager.Border.rightBorder - 1, y);
-        GameObject obj = Instantiate(PreWarning, v, Quaternion.identity);
+        GameObject marker = Instantiate(PreWarning, v, Quaternion.identity);
         var sequency = DOTween.Sequence();
 
         // The marker blinks over five 0.2 s fades, 1 s in total, then destroys itself.
-        sequency.Append(obj.GetComponent<SpriteRenderer>().DOFade(0, 0.2f));
-        sequency.Append(obj.GetComponent<SpriteRenderer>().DOFade(1, 0.2f));
-        sequency.Append(obj.GetComponent<SpriteRenderer>().DOFade(0, 0.2f));
-        sequency.Append(obj.GetComponent<SpriteRenderer>().DOFade(1, 0.2f));
-        sequency.Append(obj.GetComponent<SpriteRenderer>().DOFade(0, 0.2f))
+        sequency.Append(marker.GetComponent<SpriteRenderer>().DOFade(0, 0.2f));
+        sequency.Append(marker.GetComponent<SpriteRenderer>().DOFade(1, 0.2f));
+        sequency.Append(marker.GetComponent<SpriteRenderer>().DOFade(0, 0.2f));
+        sequency.Append(marker.GetComponent<SpriteRenderer>().DOFade(1, 0.2f));
+        sequency.Append(marker.GetComponent<SpriteRenderer>().DOFade(0, 0.2f))
             .OnComplete(
             () =>
             {
-                Destroy(obj);
+                Destroy(marker);
             });
     }
     /// <summary>

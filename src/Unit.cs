@@ -141,17 +141,17 @@ public class UnitFactory
     public Unit GetUnit(int _nType)
     {
         Unit u = new Unit();
-        int num = -1;
+        int index = -1;
         for (int i = 0; i < UnitIDList.Count; ++i)
         {
             if (UnitIDList[i] == _nType)
             {
-                num = i;
+                index = i;
                 break;
             }
         }
-        if (num == -1) return null;
-        System.Xml.XmlNode node = UnitNodeList[num];
+        if (index == -1) return null;
+        System.Xml.XmlNode node = UnitNodeList[index];
         PutUnitData(node, u);
         return u;
     }
