@@ -98,8 +98,8 @@ public class AssemblingTip : MonoBehaviour
         GameManager.Sound.PlaySound(SoundID.Sd_Plus);
         // The weight check runs before the owned limit, and a successful step reports +Weight so
         // the total stays in step with Num.
-        bool allWight = (bool)CheckAllWeightFunc?.Invoke(Weight);
-        if (!allWight)
+        bool overWeight = (bool)CheckAllWeightFunc?.Invoke(Weight);
+        if (!overWeight)
         {
             if (Num + 1 <= maxNum)
             {

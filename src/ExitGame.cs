@@ -3,15 +3,15 @@ using UnityEngine;
 // 退出游戏
 public class ExitGame : MonoBehaviour
 {
-    private float startFadingTimep;
+    private float firstEscapeTime;
 
     private void Update()
     {
         if (Input.GetKeyDown(KeyCode.Escape))
         {
-            if (startFadingTimep == 0)
+            if (firstEscapeTime == 0)
             {
-                startFadingTimep = Time.time;
+                firstEscapeTime = Time.time;
 
             }
             else
@@ -20,9 +20,9 @@ public class ExitGame : MonoBehaviour
             }
 
         }
-        if (Time.time - startFadingTimep >= 1)
+        if (Time.time - firstEscapeTime >= 1)
         {
-            startFadingTimep = 0;
+            firstEscapeTime = 0;
         }
     }
 }

@@ -480,15 +480,15 @@ public class MapGenerator : MonoBehaviour , IStageUpdator
     /// </summary>
     private void CreateZone(Zone _zone, GameObject _targetmap)
     {
-        // hang counts columns and lie counts rows; e.g. a zone 0.19 wide gives 0.19 / 0.076 × 3 =
-        // 7.5, which truncates to 7 columns.
-        int hang = (int)((_zone.rightbottom.x - _zone.leftbottom.x) / 0.076f * 3);
-        int lie = (int)((_zone.lefttop.y - _zone.leftbottom.y) / 0.026f * 3);
+        // A zone 0.19 wide, for example, gives 0.19 / 0.076 × 3 = 7.5, which truncates to 7
+        // columns.
+        int columns = (int)((_zone.rightbottom.x - _zone.leftbottom.x) / 0.076f * 3);
+        int rows = (int)((_zone.lefttop.y - _zone.leftbottom.y) / 0.026f * 3);
         List<List<int>> buildingList = new List<List<int>>();
-        for (int i = 0; i < lie; i++)
+        for (int i = 0; i < rows; i++)
         {
             List<int> row = new List<int>();
-            for (int j = 0; j < hang; j++)
+            for (int j = 0; j < columns; j++)
             {
                 row.Add(1);
             }
@@ -501,24 +501,22 @@ public class MapGenerator : MonoBehaviour , IStageUpdator
         // At most two large houses and two target buildings are placed per zone.
         int bigcounter = 2;
         int towercount = 2;
-        // Rows run from the top row (lie − 1) down to the bottom row.
-        for (int i = lie - 1; i >= 0; i--)
+        // Rows run from the bottom row (rows − 1) up to the top row.
+        for (int i = rows - 1; i >= 0; i--)
         {
-            for (int j = 0; j < hang; j++)
+            for (int j = 0; j < columns; j++)
             {
                 curZ += 0.1f;
 
                 // Lights go on every ninth cell and the first cell of an edge, but only where the
                 // zone edge is inside the map (not at 0 or 1); those cells skip building
                 // placement.
-                if (i == lie - 1 && _zone.rightbottom.y > 0)
+                if (i == rows - 1 && _zone.rightbottom.y > 0)
                 {
                     if ((j + 1) % 9 == 0|| j==0)
                     {
-                        // Arguments pass in the order (lie, hang, i, j), which CreateZoneObj
-                        // receives as (hang, lie, curHang, curLie). Lights are not marked in the
-                        // grid, because isCheck is false.
-                        CreateZoneObj(_zone, lie, hang, i, j, lightRes, buildingList, _targetmap, curZ,false);
+                        // Lights are not marked in the grid, because isCheck is false.
+                        CreateZoneObj(_zone, rows, columns, i, j, lightRes, buildingList, _targetmap, curZ,false);
                         continue;
                     }
                 }
@@ -526,7 +524,7 @@ public class MapGenerator : MonoBehaviour , IStageUpdator
                 {
                     if((j+1)%9==0 || j==0)
                     {
-                        CreateZoneObj(_zone, lie, hang, i, j, lightRes, buildingList, _targetmap, curZ, false);
+                        CreateZoneObj(_zone, rows, columns, i, j, lightRes, buildingList, _targetmap, curZ, false);
                         continue;
                     }
                 }
@@ -536,18 +534,18 @@ public class MapGenerator : MonoBehaviour , IStageUpdator
                 {
                     if ((i + 1) % 9 == 0 || i == 0)
                     {
-                        GameObject tempLight = CreateZoneObj(_zone, lie, hang, i, j, lightRes, buildingList, _targetmap, curZ, false).gameObject;
+                        GameObject tempLight = CreateZoneObj(_zone, rows, columns, i, j, lightRes, buildingList, _targetmap, curZ, false).gameObject;
                         // Side lights are pushed 0.25 units outward from the zone.
                         tempLight.transform.position = new Vector3(tempLight.transform.position.x - 0.25f, tempLight.transform.position.y, tempLight.transform.position.z);
                         continue;
                     }
                 }
-                if (j == hang - 1 && _zone.rightbottom.x < 1)
+                if (j == columns - 1 && _zone.rightbottom.x < 1)
                 {
                     if ((i + 1) % 9 == 0 || i == 0)
                     {
 
-                        GameObject tempLight = CreateZoneObj(_zone, lie, hang, i, j, lightRes, buildingList, _targetmap, curZ,false).gameObject;
+                        GameObject tempLight = CreateZoneObj(_zone, rows, columns, i, j, lightRes, buildingList, _targetmap, curZ,false).gameObject;
                         tempLight.transform.position = new Vector3(tempLight.transform.position.x + 0.25f, tempLight.transform.position.y, tempLight.transform.position.z);
                         continue;
                     }
@@ -556,11 +554,11 @@ public class MapGenerator : MonoBehaviour , IStageUpdator
             
 
                 // The outer ring of cells is kept free of buildings.
-                if (i == 0 || i == lie - 1)
+                if (i == 0 || i == rows - 1)
                 {
                     continue;
                 }
-                if (j == 0 || j == hang - 1)
+                if (j == 0 || j == columns - 1)
                 {
                     continue;
                 }
@@ -603,7 +601,7 @@ public class MapGenerator : MonoBehaviour , IStageUpdator
                 {
                     continue;
                 }
-                if (j + imageSize.x > hang)
+                if (j + imageSize.x > columns)
                 {
                     continue;
                 }
@@ -622,7 +620,7 @@ public class MapGenerator : MonoBehaviour , IStageUpdator
 
                 if (free)
                 {
-                    CreateZoneObj(_zone, lie, hang, i, j, target, buildingList, _targetmap, curZ);
+                    CreateZoneObj(_zone, rows, columns, i, j, target, buildingList, _targetmap, curZ);
                 }
 
 
@@ -634,11 +632,11 @@ public class MapGenerator : MonoBehaviour , IStageUpdator
     /// immediately. When isCheck is true it adds a random x jitter of 0 to 0.25 and marks the
     /// TrueArea cells as taken.
     /// </summary>
-    private MapElement CreateZoneObj(Zone _zone, int hang, int lie, int curHang, int curLie, MapElement _target, List<List<int>> _buildingList, GameObject _targetmap, float curZ, bool isCheck = true)
+    private MapElement CreateZoneObj(Zone _zone, int rows, int columns, int row, int column, MapElement _target, List<List<int>> _buildingList, GameObject _targetmap, float curZ, bool isCheck = true)
     {
-        // Cell position is converted back to 0–1 map space; the row is flipped, so grid row hang −
+        // Cell position is converted back to 0–1 map space; the row is flipped, so grid row rows −
         // 1 lies at the zone's bottom edge.
-        Vector2 pos = new Vector2(_zone.leftbottom.x + 0.076f * curLie / 3f + 0.5f * _target.ImageSize.x * 0.076f / 3, _zone.leftbottom.y + 0.026f * (hang - 1 - curHang) / 3 + 0.5f * _target.ImageSize.y * 0.026f / 3);
+        Vector2 pos = new Vector2(_zone.leftbottom.x + 0.076f * column / 3f + 0.5f * _target.ImageSize.x * 0.076f / 3, _zone.leftbottom.y + 0.026f * (rows - 1 - row) / 3 + 0.5f * _target.ImageSize.y * 0.026f / 3);
         float offset = (isCheck == true ? UnityEngine.Random.Range(0f, 0.25f) : 0f);
         float tempX = _targetmap.gameObject.transform.position.x + offset + (pos.x - 0.5f) * _targetmap.GetComponent<SpriteRenderer>().bounds.extents.x * 2;
         float tempY = _targetmap.gameObject.transform.position.y + (pos.y - 0.5f) * _targetmap.GetComponent<SpriteRenderer>().bounds.extents.y * 2;
@@ -656,7 +654,7 @@ public class MapGenerator : MonoBehaviour , IStageUpdator
         {
             for (int j = 0; j < _target.TrueArea.x; j++)
             {
-                _buildingList[curHang - i][curLie + j] = 0;
+                _buildingList[row - i][column + j] = 0;
             }
         }
         return tempMapElement;

@@ -128,8 +128,8 @@ public class StageManager : MonoBehaviour
     /// </summary>
     private void Start()
     {
-        foreach (IStageUpdator _upList in _updatorSequence)
-            _upList.StartUp();
+        foreach (IStageUpdator _updator in _updatorSequence)
+            _updator.StartUp();
 
         _StageState = StageState.OnPreparing;
 

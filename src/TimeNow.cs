@@ -5,7 +5,7 @@ public class TimeNow : MonoBehaviour
 {
     private Text text;
     private string str_min;
-    private string str_mm;
+    private string str_ss;
     void Awake()
     {
         text = GetComponent<Text>();
@@ -35,8 +35,8 @@ public class TimeNow : MonoBehaviour
         int mins = time / 60;
         str_min = mins < 10 ? "0" + mins.ToString() : mins.ToString();
         int ss = time % 60;
-        str_mm = ss < 10 ? "0" + ss.ToString() : ss.ToString();
-        text.text = str_min + ":" + str_mm;
+        str_ss = ss < 10 ? "0" + ss.ToString() : ss.ToString();
+        text.text = str_min + ":" + str_ss;
     }
 
     void ShowTime()
