@@ -27,9 +27,9 @@ public class ConfigLoader : MonoBehaviour, IGameInterface
         string unitConfigPath = Application.streamingAssetsPath + ConfigLocation.UnitConfig;
         string bulletConfigPath = Application.streamingAssetsPath + ConfigLocation.BulletConfig;
         string avgConfigPath = Application.streamingAssetsPath + ConfigLocation.AVGConfigs;
-        string path = "file:///" + Application.persistentDataPath + ConfigLocation.RecordBat;
+        string path = "file:///" + Application.persistentDataPath + ConfigLocation.RecordDat;
         //读取的本地存档集合
-        if (File.Exists(Application.persistentDataPath + ConfigLocation.RecordBat))
+        if (File.Exists(Application.persistentDataPath + ConfigLocation.RecordDat))
         {
             UnityWebRequest request = UnityWebRequest.Get(path);
             yield return request.SendWebRequest();

@@ -12,5 +12,5 @@ public class ConfigLocation
     public static string Ruins= "Images/Ruins/";
     public static string AVGConfigs = "/Avgs.xml";
     public static string Heads = "Images/heads/";
-    public static string RecordBat = "/record.dat";
+    public static string RecordDat = "/record.dat";
 }
